@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Custom/Player Plane")]
+public class PlayerPlane : ScriptableObject {
+    public Player planePrefab;
+    public Sprite thumb;
+    public int skillActiveLevel;
+    public Sprite skillSprite;
+    public string skillDescription;
+    public GameCurrency skillPrice;
+    public PlaneLevel[] levels;
+}
