@@ -134,7 +134,7 @@ public enum FirstPresent
 
 public enum NotiType
 {
-    FullEnergy
+    FULL_ENERGY
 }
 
 public enum LeaderboardType

@@ -64,7 +64,7 @@ public class InviteFBPanel : MonoBehaviour
         }
 
         collectButton.interactable = CanCollect(); //check if player have received all the reward
-        loginButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[(int)SingletonScriptableObject<DataManager>.Instance.loginFBGift.type];
+        loginButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[SingletonScriptableObject<DataManager>.Instance.loginFBGift.type];
         loginButton.mainText.text = SingletonScriptableObject<DataManager>.Instance.loginFBGift.value.ToString();
 
         // Logged-in players see collect and invite, everyone else sees only login.

@@ -1,18 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class LightningBulletSpawner : BulletSpawner
 {
 	public Material[] materials;
+	public List<Airplane> targets = new List<Airplane>();
 
 	public override Bullet BulletAtIndex (int i, bool present = false)
 	{
-		if (i != 0 && i >= targets.Count)
+		// Each volley strikes the nearest visible planes of the other side, one bolt per target.
+		if (i == 0)
+			targets = GameObject.FindGameObjectsWithTag(airplaneType == AirplaneType.Player ? "Enemy" : "Player").Select(o => o.GetComponent<Airplane>()).Where(a => a != null && a.isVisible()).OrderBy(a => (a.transform.position - transform.position).sqrMagnitude).Take(bulletLevel).ToList();
+		if (targets.Count == 0 || (i != 0 && i >= targets.Count))
 			return null;
 
 		var b = base.BulletAtIndex(i, present);
 		// Spreads bulletDamage × bulletLevel over min(targets, level) bullets. For example, 10 × 3
 		// over 2 targets gives 15 each.
 		b.bulletDamage = bulletDamage * bulletLevel / Mathf.Min(targets.Count, bulletLevel);
+		if (b is LightningBullet)
+			(b as LightningBullet).target = targets[i];
 
 		if (b is LaserBullet) {
 			LaserBullet laser = b as LaserBullet;

@@ -52,24 +52,24 @@ public class MoreGameController : MonoBehaviour
         {
             if(i <= ZALDATOData.lstIcon.Count -1)
             {
-                icons[i].GetComponent<GameItem>().indexIcon = i;
+                icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = i;
             }
             else if(i - ZALDATOData.lstIcon.Count <= ZALDATOData.lstIcon.Count -1)
             {
-                icons[i].GetComponent<GameItem>().indexIcon =i - ZALDATOData.lstIcon.Count;
+                icons[i].GetComponent<ZALDATO.GameItem>().indexIcon =i - ZALDATOData.lstIcon.Count;
             }
             else
             {
-                icons[i].GetComponent<GameItem>().indexIcon= i-ZALDATOData.lstIcon.Count - ZALDATOData.lstIcon.Count ;
+                icons[i].GetComponent<ZALDATO.GameItem>().indexIcon= i-ZALDATOData.lstIcon.Count - ZALDATOData.lstIcon.Count ;
             }
             icons[i].SetActive(true);
-            icons[i].GetComponent<GameItem>().id = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].id;
-            icons[i].GetComponent<GameItem>().imageUrl = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].imageUrl;
-            icons[i].GetComponent<GameItem>().uri = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].uri;
+            icons[i].GetComponent<ZALDATO.GameItem>().id = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].id;
+            icons[i].GetComponent<ZALDATO.GameItem>().imageUrl = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].imageUrl;
+            icons[i].GetComponent<ZALDATO.GameItem>().uri = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].uri;
                 
             // One id is recorded per shown icon, so repeated icons report the same id more than
             // once.
-            dp_.adIds.Add(icons[i].GetComponent<GameItem>().id);
+            dp_.adIds.Add(icons[i].GetComponent<ZALDATO.GameItem>().id);
         }
         
         // Started only after all icons are filled, so the impression carries every id.

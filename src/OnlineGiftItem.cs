@@ -28,7 +28,7 @@ public class OnlineGiftItem : MonoBehaviour
         // progress.
         descriptionText.text = string.Format("{0:c}", TimeSpan.FromMilliseconds(gift.milisec));
         rewardButton.mainText.text = gift.reward.value.ToFullNumberString();
-        rewardButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[(int)gift.reward.type];
+        rewardButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[gift.reward.type];
 
         // index < maxOnlineReward is derterminted like this: gift 1 receive when onlineReward = 0, this is incitation for player
         getButton.interactable = (index >= PlayerPrefsManager.maxOnlineReward) ? false : true;

@@ -34,7 +34,7 @@ public class Player : Airplane {
     /// forceLevel of -1 means use the saved plane level; either way it is clamped to the defined
     /// levels.
     /// </summary>
-    public void SetUpPlayer(PlayerPlane aPlaneData, PlaneSpec aPlaneSpec, int bulletUpgrade, int forceLevel = -1) {
+    public void SetUpPlayer(PlayerPlane aPlaneData, PlaneSpec aPlaneSpec, int bulletUpgrade = 0, int forceLevel = -1) {
         planeData = aPlaneData;
         planeSpec = aPlaneSpec;
 

@@ -17,7 +17,7 @@ public class PreItemController : MonoBehaviour
     private void OnEnable()
     {
         // Setup basic view of item
-        itemImage.sprite = SingletonScriptableObject<DataManager>.Instance.preitemSprites[(int)item.type];
+        itemImage.sprite = SingletonScriptableObject<DataManager>.Instance.preitemSprites[item.type];
 
         // Listen for update number of item
         switch (item.type)

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using SimpleJSON;
 using ZALDATO;
-using ZALDATO.ZALDATOScripts;
 
 public class SplashSceneController : SceneController
 {

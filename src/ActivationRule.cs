@@ -1,0 +1,8 @@
+public enum ActivationRule
+{
+    Greater,
+    GreaterOrEqual,
+    Less,
+    LessOrEqual,
+    Equal
+}

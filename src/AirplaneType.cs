@@ -1,0 +1,6 @@
+public enum AirplaneType
+{
+    Player,
+    Enemy,
+    Boss
+}

@@ -1,0 +1,6 @@
+public enum AllItemTab
+{
+    Gold,
+    Diamond,
+    Energy
+}

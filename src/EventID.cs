@@ -1,0 +1,23 @@
+public enum EventID
+{
+    OnNewDay,
+    OnNewPopupShow,
+    OnNewPopupHide,
+    OnNextStepWalkthrough,
+    OnPlayerGoldChanged,
+    OnPlayerDiamondChanged,
+    OnPlayerEnergyChanged,
+    OnPlayerPlaneChanged,
+    OnPlayerPlaneStateChanged,
+    OnPlayerPreItemAmmoChanged,
+    OnPlayerPreItemHealthChanged,
+    OnPlayerPreItemSkillChanged,
+    OnPlayerDailyRewardArchieved,
+    OnPlayerDailyRewardReceived,
+    OnPlayerOnlineRewardArchieved,
+    OnPlayerOnlineRewardReceived,
+    OnPlayerAchievementRewardReceived,
+    OnPurchaseGold,
+    OnPurchaseDiamond,
+    OnPurchaseEnergy
+}

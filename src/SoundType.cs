@@ -1,0 +1,9 @@
+public enum SoundType
+{
+    MenuMusic,
+    MainplayMusic,
+    WinSound,
+    LoseSound,
+    CoinCollected,
+    ItemCollected
+}

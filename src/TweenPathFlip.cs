@@ -1,0 +1,7 @@
+public enum TweenPathFlip
+{
+    None,
+    FlipHorizontal,
+    FlipVertical,
+    FlipBoth
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class WeightedPowerUp
+{
+    public PowerUp powerUpPrefab;
+    public int weight;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class WeightedWinGift
+{
+    public GameCurrency gift;
+    public int weight;
+}
