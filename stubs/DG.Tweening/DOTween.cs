@@ -37,7 +37,7 @@ namespace DG.Tweening
             for (int i = 0; i < n; i++)
             {
                 try { tweens[i].Tick(); }
-                catch (Exception e) { Engine.Errors.Add(e); Debug.LogError(e); }
+                catch (Exception e) { Engine.Report(e); }
             }
             tweens.RemoveAll(t => !t.active);
         }

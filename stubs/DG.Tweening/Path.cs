@@ -49,28 +49,34 @@ namespace DG.Tweening.Plugins.Core.PathCore
         internal float Length => cum[cum.Length - 1];
         internal int Waypoints => closed ? wpAt.Length - 1 : wpAt.Length;
 
-        // The tween's start position is the first point; a closed path returns to it.
+        // The tween's start position is the first point; a closed path returns to it. Repeated points
+        // (e.g. a start on the first waypoint) share one spot, so the curve makes no loop there.
         internal void Build(Vector3 start, bool close)
         {
             closed = close;
             var w = new List<Vector3> { start };
             w.AddRange(wps);
             if (close) w.Add(start);
-            int n = w.Count, r = type == PathType.CatmullRom ? Math.Max(1, resolution) : 1;
+            var u = new List<Vector3>();
+            wpAt = new int[w.Count];
+            int r = type == PathType.CatmullRom ? Math.Max(1, resolution) : 1;
+            for (int i = 0; i < w.Count; i++)
+            {
+                if (u.Count == 0 || u[u.Count - 1] != w[i]) u.Add(w[i]);
+                wpAt[i] = (u.Count - 1) * r;
+            }
+            int n = u.Count;
             pts = new Vector3[(n - 1) * r + 1];
-            wpAt = new int[n];
             for (int i = 0; i < n - 1; i++)
             {
-                wpAt[i] = i * r;
-                Vector3 p0 = i > 0 ? w[i - 1] : close ? w[n - 2] : w[0] * 2 - w[1];
-                Vector3 p3 = i + 2 < n ? w[i + 2] : close ? w[1] : w[n - 1] * 2 - w[n - 2];
-                for (int j = 0; j < r; j++) pts[i * r + j] = CatmullRom(p0, w[i], w[i + 1], p3, j / (float)r);
+                Vector3 p0 = i > 0 ? u[i - 1] : close && n > 2 ? u[n - 2] : u[0] * 2 - u[1];
+                Vector3 p3 = i + 2 < n ? u[i + 2] : close && n > 2 ? u[1] : u[n - 1] * 2 - u[n - 2];
+                for (int j = 0; j < r; j++) pts[i * r + j] = CatmullRom(p0, u[i], u[i + 1], p3, j / (float)r);
             }
-            pts[pts.Length - 1] = w[n - 1];
-            wpAt[n - 1] = pts.Length - 1;
+            pts[pts.Length - 1] = u[n - 1];
             cum = new float[pts.Length];
             for (int i = 1; i < pts.Length; i++) cum[i] = cum[i - 1] + Vector3.Distance(pts[i - 1], pts[i]);
-            shift = w[n - 1] - w[0];
+            shift = u[n - 1] - u[0];
         }
 
         static Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)

@@ -3,16 +3,23 @@ using UnityEngine;
 
 namespace Spine.Unity
 {
+    // The skeleton data asset: here the host builds the bones of a template skeleton.
+    public class SkeletonDataAsset : ScriptableObject
+    {
+        public Skeleton skeleton = new Skeleton();
+    }
+
     public class SkeletonRenderer : MonoBehaviour
     {
-        // Set up by the host on the original; each live instance builds its own copy on Awake, as the runtime
-        // builds one per renderer from the skeleton data.
+        public SkeletonDataAsset skeletonDataAsset;
+        // Not copied by Instantiate: each live renderer builds its own from the data asset on Awake.
         public Skeleton skeleton;
         public Skeleton Skeleton => skeleton;
 
         protected virtual void Awake()
         {
-            skeleton = skeleton == null ? new Skeleton() : skeleton.Copy();
+            if (skeleton == null)
+                skeleton = skeletonDataAsset != null ? skeletonDataAsset.skeleton.Copy() : new Skeleton();
         }
     }
 

@@ -3,7 +3,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
+        public virtual bool IsActive() => isActiveAndEnabled;
     }
 
     public interface IEventSystemHandler { }
@@ -16,6 +16,6 @@ namespace UnityEngine.EventSystems
     // Stand-in: built directly by the host or a test (Unity's takes the EventSystem).
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position, delta, pressPosition;
+        public Vector2 position, delta;
     }
 }

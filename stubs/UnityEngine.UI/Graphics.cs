@@ -14,14 +14,14 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
     public class RawImage : MaskableGraphic
     {
-        [SerializeField] Texture m_Texture;
         [SerializeField] Rect m_UVRect = new Rect(0, 0, 1, 1);
-        public Texture texture { get => m_Texture; set => m_Texture = value; }
         public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
     }
 

@@ -6,10 +6,9 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         [SerializeField] RectTransform m_Content;
-        [SerializeField] bool m_Horizontal = true, m_Vertical = true;
+        [SerializeField] bool m_Horizontal = true;
         public RectTransform content { get => m_Content; set => m_Content = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
     }
 
     public abstract class LayoutGroup : UIBehaviour

@@ -36,7 +36,6 @@ namespace UnityEngine
                 else { ay = Math.Atan2(-m20, m00); az = 0; }
                 return new Vector3(Wrap(ax), Wrap(ay), Wrap(az));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(double rad)
@@ -57,7 +56,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
         }
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
         {
@@ -101,11 +99,6 @@ namespace UnityEngine
         {
             float n = Dot(q, q);
             return n < 1e-12f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a.normalized, b.normalized)), 1f);
-            return d > 1 - 1e-6f ? 0 : (float)(Math.Acos(d) * 2 * Mathf.Rad2Deg);
         }
 
         // Inputs are normalized first (callers may zero components of a rotation before blending).
