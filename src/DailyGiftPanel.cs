@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Daily login gift screen: one item per DataManager.dailyGifts entry, refreshed while shown. The
-/// collect button grants every gift from the first uncollected day up to the login day and shows
-/// them in a GiftPopup.
+/// collect button marks every gift from the first uncollected day up to the login day as received
+/// and shows them in a GiftPopup, whose get button grants them (GiftPopup.ReceiveGift).
 /// </summary>
 public class DailyGiftPanel : MonoBehaviour {
     public Transform itemContainer;
@@ -38,7 +38,6 @@ public class DailyGiftPanel : MonoBehaviour {
         }
         List<Giftable> collected = new List<Giftable>();
         for (int i = received; i < loginDay; i++) {
-            gifts[i].Apply();
             collected.Add(gifts[i]);
         }
         PlayerPrefsManager.receivedLoginReward = loginDay;

@@ -241,7 +241,7 @@ public class MapSceneController : MonoBehaviour
         }
 
         //show di chuyen mau di chuyen den level
-        var levelPosition = levelPositions[index];
+        var levelPosition = (type == LevelType.Special) ? specialPositions[index] : levelPositions[index];
 
         planeThumb.transform.position = levelPosition.position;
 

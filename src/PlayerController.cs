@@ -263,7 +263,7 @@ public class PlayerController : MonoBehaviour {
         if (!player) {
             return;
         }
-        player.onDied -= OnPlayerDied;
+        player.onKilled -= OnPlayerDied;
         player.onUpdateHealthPoint -= OnPlayerUpdateHealthPoint;
         player.onCollectGold -= OnPlayerCollectGold;
         player.CeaseFire();

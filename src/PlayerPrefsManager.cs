@@ -236,7 +236,8 @@ public static class PlayerPrefsManager
             if (SoundManager.instance != null) SoundManager.instance.musicSource.mute = value;
         }
     }
-    public static QuickViewScreen quickViewScreen { get { return (QuickViewScreen)PlayerPrefs.GetInt("quickViewScreen", 0); } set { PlayerPrefs.SetInt("quickViewScreen", (int)value); } }
+    // The screen the next Menu load opens: navigation of this run, not saved progress.
+    public static QuickViewScreen quickViewScreen { get; set; }
     #endregion
 
     #region Counters (achievements and daily quests, keyed by their callers)
