@@ -45,4 +45,20 @@ public static class Host
 
 	// The texts on screen, in scene order.
 	public static string[] Texts() => Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text).ToArray();
+
+	// What the screen shows after a step: scene, open panels and popups, purse, stars, the tutorial step,
+	// pending reminders, then each visible text by its object's name (a label's by its button's).
+	public static void Print(string step)
+	{
+		var open = Object.FindObjectsOfType<UIController>().Select(u => u.name == "Panel" ? u.transform.parent.name.Replace("(Clone)", "") : u.name);
+		var texts = Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
+			.Select(t => (t.name == "Label" || t.name == "Text" || t.name == "Count" ? t.transform.parent.name : t.name).Replace("(Clone)", "")
+				+ " " + System.Text.RegularExpressions.Regex.Replace(t.text, "<[^>]*>", "").Replace("\n", " "));
+		var notes = Area730.Notifications.AndroidNotifications.Scheduled.Select(n => n.body + " in " + n.delay.ToString(@"hh\:mm\:ss"));
+		System.Console.WriteLine("== " + step + " ==\n  scene " + Scene + "; open: " + string.Join(", ", open)
+			+ "\n  gold " + PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold) + ", diamond " + PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Diamond)
+			+ ", energy " + PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) + ", stars " + PlayerPrefsManager.PlayerTotalStar()
+			+ ", tutorial step " + TutController.check_Step_tutorial + (notes.Any() ? "; reminders: " + string.Join(", ", notes) : "")
+			+ "\n  shows: " + string.Join(" | ", texts));
+	}
 }
