@@ -185,6 +185,14 @@ public class CampaignSceneController : MainPlaySceneController {
                 // check achievement
                 PlayerPrefsManager.SetIntValue(AchievementCounter.GotLevel.ToString(), PlayerPrefsManager.playerMaxLevel);
             }
+            // track passed level; like losses, only at difficulties not yet starred
+            List<PlayerLevelData> dataList = PlayerPrefsManager.selectedLevelType == LevelType.Special ? PlayerPrefsManager.playerSpecialLevelDataList : PlayerPrefsManager.playerLevelDataList;
+            PlayerLevelData playerLevelData = levelIndex < dataList.Count ? dataList[levelIndex] : new PlayerLevelData();
+            int diff = PlayerPrefsManager.selectedLevelDifficulty;
+            if (diff >= playerLevelData.star) {
+                Singleton<GameAnalytics>.Instance.LogPassStage(levelIndex + 1, diff + 1, PlayerPrefsManager.selectedLevelType,
+                    System.DateTime.UtcNow.ToJavaTimeStamp().DeltaHour(PlayerPrefsManager.firstRun), playerLevelData.diffLoseCounts[diff]);
+            }
 
             // The panel coroutine runs on realtime waits, so it still proceeds after the cleanup
             // below freezes nothing.

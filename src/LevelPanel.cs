@@ -304,6 +304,7 @@ public class LevelPanel : MonoBehaviour
     {
         // Gold is checked first and energy only after it passes. Nothing is deducted unless both
         // checks allow it.
+        int energyCost = levelType == LevelType.Special ? SingletonScriptableObject<DataManager>.Instance.energyCostSpecial : SingletonScriptableObject<DataManager>.Instance.energyCostNormal;
         PlayerWallet.RequestBalance(GameCurrencyType.Gold, preItemPrice, sceneController, (bool isAllowed) =>
         {
             if (!isAllowed)
@@ -311,7 +312,7 @@ public class LevelPanel : MonoBehaviour
                 return;
             }
 
-            PlayerWallet.RequestBalance(GameCurrencyType.Energy, SingletonScriptableObject<DataManager>.Instance.energyCostNormal, sceneController, (bool isAllAllowed) =>
+            PlayerWallet.RequestBalance(GameCurrencyType.Energy, energyCost, sceneController, (bool isAllAllowed) =>
             {
                 if (!isAllAllowed)
                 {
@@ -324,7 +325,7 @@ public class LevelPanel : MonoBehaviour
                 PlayerPrefsManager.selectedAirplane = planeIndex;
 
                 PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, preItemPrice, -1);
-                PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, SingletonScriptableObject<DataManager>.Instance.energyCostNormal, -1);
+                PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, energyCost, -1);
 
                 playBlock();
             });

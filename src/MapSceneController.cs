@@ -82,6 +82,7 @@ public class MapSceneController : MonoBehaviour
     public void OnView()
     {
         bool unlockNewLevel = PlayerPrefsManager.unlockNewLevel;
+        PlayerPrefsManager.unlockNewLevel = false;
         // After a new unlock the map centres on the highest reached level, otherwise on the last
         // one viewed.
         int level = unlockNewLevel ? PlayerPrefsManager.playerMaxLevel : PlayerPrefsManager.viewedLevel;
@@ -367,7 +368,7 @@ public class MapSceneController : MonoBehaviour
         }
         else
         {
-            var currentLevelPos = levelPositions[level];
+            var currentLevelPos = (type == LevelType.Special) ? specialPositions[level] : levelPositions[level];
             planeThumb.position = currentLevelPos.position;
         }
     }

@@ -43,6 +43,12 @@ public static class PlayerPrefsManager
                 // by the intervals granted (a bought point below max leaves it as it is).
                 lastEnergyTime += step;
             }
+            if (money < old && money < data.maxEnergy && LocalNotificationManager.Instance != null)
+            {
+                // Spent: remind the player when regeneration has filled it up again.
+                LocalNotificationManager.Instance.CreateNotification(NotiType.FULL_ENERGY,
+                    TimeSpan.FromMilliseconds(lastEnergyTime + (data.maxEnergy - money) * data.energyDeltaSec * 1000.0 - now));
+            }
         }
         PlayerPrefs.SetInt("money" + type, money);
         switch (type)

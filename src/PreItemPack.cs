@@ -27,6 +27,30 @@ public class PreItemPack : MonoBehaviour
 
     public void BuyItem()
     {
+        int price = preItem.price.value * quantity;
+        // The shop is built under its scene's controller, which the wallet's shop offer needs.
+        PlayerWallet.RequestBalance(preItem.price.type, price, GetComponentInParent<SceneController>(), delegate (bool isAllowed)
+        {
+            if (!isAllowed)
+            {
+                return;
+            }
+            PlayerPrefsManager.AddMoney(preItem.price.type, price, -1);
+            switch (preItem.type)
+            {
+                case PreItemType.Damange:
+                    PlayerPrefsManager.playerPreItemAmmo += quantity;
+                    break;
+                case PreItemType.Health:
+                    PlayerPrefsManager.playerPreItemHealth += quantity;
+                    break;
+                case PreItemType.Skill:
+                    PlayerPrefsManager.playerPreItemSkill += quantity;
+                    break;
+                default:
+                    break;
+            }
+        });
     }
     #endregion
 }

@@ -68,7 +68,7 @@ public class RescuePopup : MonoBehaviour {
         else {
             gameObject.SetActive(false);
         }
-        yield return new WaitForSecondsRealtime(0.1f);
+        // No wait here: hiding deactivated this object, which ends the coroutine at its next yield.
         pass();
     }
 

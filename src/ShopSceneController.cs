@@ -48,6 +48,8 @@ public class ShopSceneController : MonoBehaviour
         {
             SetUpItem(i);
         }
+        // The first visit's onShow came before the items existed.
+        OnView();
     }
 
     /// <summary>

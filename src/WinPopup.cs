@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ZALDATO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -74,6 +75,9 @@ public class WinPopup : MonoBehaviour {
         // Stores difficulty + 1 as the star value, which UpdateView compares against.
         bool isNewHighScore = PlayerPrefsManager.UpdatePlayerLevelData(score, difficulty + 1, level, PlayerPrefsManager.selectedLevelType);
 
+        if (PlayerPrefsManager.selectedLevelType == LevelType.Special) {
+            PlayerPrefsManager.AddIntValue(DailyQuestCounter.DailyPassedSpecialStage.ToString());
+        }
         // Only difficulties 0 to 2 count toward daily quests.
         switch (difficulty) {
             case 0:
@@ -92,6 +96,8 @@ public class WinPopup : MonoBehaviour {
                 break;
         }
         PlayerPrefsManager.SetIntValue(AchievementCounter.CollectedStar.ToString(), PlayerPrefsManager.PlayerTotalStar());
+        // "All levels with N stars" holds once the fewest stars of any normal level reach N.
+        PlayerPrefsManager.SetIntValue(AchievementCounter.AllMap.ToString(), PlayerPrefsManager.playerLevelDataList.Min(d => d.star));
         LeaderboardManager.Instance.ReportScore(PlayerPrefsManager.PlayerTotalScore());
         Color c = newHighscoreIndicator.GetComponent<Image>().color;
         // Hidden through alpha so the indicator keeps its layout place.

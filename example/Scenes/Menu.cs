@@ -78,14 +78,16 @@ public static partial class Scenes
 		var st = planeShop.transform;
 		shop.sceneController = menu;
 		shop.upgradeItems = new GameObject[4];
-		for (int i = 0; i < 4; i++) shop.upgradeItems[i] = Ui.Node("UpgradeItem" + (i + 1), st, false);
+		for (int i = 0; i < 3; i++) shop.upgradeItems[i] = Ui.Node("UpgradeItem" + (i + 1), st, false);
 		shop.buyButton = Ui.MyButton("BuyButton", st, shop.UnlockItem);
 		shop.selectButton = Ui.Button("SelectButton", st, shop.SelectItem);
 		shop.upgradeButton = Ui.MyButton("UpgradeButton", st, shop.UpgradePlane);
+		shop.upgradeItems[3] = shop.upgradeButton.gameObject; // hidden with the next level's stats
 		shop.tryoutButton = Tap(Ui.Button("TryOutButton", st, shop.TryOut), () => menu.LoadScene("TryOut"));
 		shop.skillPriceButton = Ui.MyButton("SkillPriceButton", st, shop.UnlockSkill);
 		shop.skillUnavailable = Ui.MyButton("SkillUnavailable", st);
 		shop.itemPrefab = Prefab("PlaneItem", g => Ui.Item<GameItem>(g));
+		shop.itemContainer = Ui.Node("Items", st);
 		// The shop's preview plane stops firing while the item shop covers it.
 		menu.allItemShopCanvas.onShow.AddPersistentListener<bool>(shop.OnVisionChange, true);
 		menu.allItemShopCanvas.onHide.AddPersistentListener<bool>(shop.OnVisionChange, false);
@@ -114,7 +116,16 @@ public static partial class Scenes
 		Ui.Button("AchievementsButton", root, achCanvas.Show);
 
 		var questCanvas = Screen("DailyQuests", root);
-		// Issue 6: the daily quest list (DailyQuestManager.todayQuests as DailyQuestItem rows) goes into questCanvas here.
+		var quests = questCanvas.gameObject.AddComponent<DailyQuestsSceneController>();
+		On(questCanvas, quests.UpdateView, quests.OnUnview);
+		quests.itemContainer = Ui.Node("Items", questCanvas.transform);
+		quests.itemPrefab = Prefab("DailyQuestItem", g =>
+		{
+			var i = g.AddComponent<DailyQuestItem>();
+			i.rewards = Rewards(g.transform);
+			i.getButton = Ui.Button("GetButton", g.transform);
+			return Fill(i);
+		});
 		Ui.Button("DailyQuestsButton", root, questCanvas.Show);
 
 		// Daily gift, online gift, invite, settings.
@@ -178,9 +189,9 @@ public static partial class Scenes
 
 		menu.gameObject.SetActive(true);
 
-		// The kept tutorial points at this menu's controls and hears their taps.
+		// The kept tutorial (made with the first menu) points at this menu's controls and hears their taps.
+		if (!TutController._tutorial) Tutorial();
 		var tut = TutController._tutorial;
-		if (!tut) return;
 		void Link(Component c, string field, string handler = null)
 		{
 			if (!c.GetComponent<Canvas>()) c.gameObject.AddComponent<Canvas>();

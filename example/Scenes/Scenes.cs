@@ -40,7 +40,11 @@ public static partial class Scenes
 		Kept<DailyQuestManager>(d => { d.quests = GameData.Quests; d.maxQuestEachDay = GameData.QuestsPerDay; });
 		Kept<NetworkSync>();
 		Controller<SplashSceneController>("Splash").gameObject.SetActive(true);
-		// The tutorial overlay: stand-ins for the controls it raises until the menu hands it its own (Menu's TutLinks).
+	}
+
+	// The menu tutorial's overlay, kept across scene loads; each Menu hands it its own controls (the links at the end of Menu()).
+	static void Tutorial()
+	{
 		Kept<TutController>(t =>
 		{
 			foreach (var f in typeof(TutController).GetFields())
@@ -52,8 +56,6 @@ public static partial class Scenes
 				for (int i = 0; i < 3; i++) Ui.Node("Pointer" + i, p.transform);
 				return p;
 			});
-			t.trs_parentDailyGiftItem_1 = Ui.Node("GiftItems", t.transform).transform;
-			Ui.Add<Canvas>("Item", t.trs_parentDailyGiftItem_1);
 		});
 	}
 

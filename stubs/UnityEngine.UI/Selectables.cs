@@ -34,7 +34,8 @@ namespace UnityEngine.UI
         public bool Press()
         {
             if (!IsActive() || !IsInteractable()) return false;
-            m_OnClick.Invoke();
+            // The EventSystem logs a handler's exception and goes on.
+            try { m_OnClick.Invoke(); } catch (Exception e) { Engine.Report(e); }
             return true;
         }
     }
@@ -56,7 +57,7 @@ namespace UnityEngine.UI
         public bool Press()
         {
             if (!IsActive() || !IsInteractable()) return false;
-            isOn = !isOn;
+            try { isOn = !isOn; } catch (Exception e) { Engine.Report(e); }
             return true;
         }
     }
