@@ -107,9 +107,9 @@ public static class GameData
 		var env = So<LevelEnviroment>("Sky");
 		dm.gameLevels = new[] {
 			Stage<LevelData>("Stage1", env, 0, new[] { Kill(3), Percent(0.5f), Survive(0.5f) }, 100, (dive, 0), (mirror, 2)),
-			Stage<LevelData>("Stage2", env, 1, new[] { Hold(15), Kill(3), Percent(0.6f) }, 150, (rest, 0), (ground, 3)),
+			Stage<LevelData>("Stage2", env, 1, new[] { Hold(15), Kill(3), Percent(0.75f) }, 150, (rest, 0), (ground, 3)),
 			Stage<LevelData>("Stage3", env, 2, new Mission[] { target, target, target }, 200, (dive, 0)) };
-		var special = Stage<SpecialLevelData>("Special1", env, 0, new[] { Hold(20), Survive(0.6f), Kill(4) }, 300, (dive, 0), (mirror, 3));
+		var special = Stage<SpecialLevelData>("Special1", env, 0, new[] { Hold(20), Survive(0.5f), Kill(4) }, 300, (dive, 0), (mirror, 3));
 		special.unlockLevel = 1;
 		dm.specialLevels = new[] { special };
 		TryOutLevel = Stage<LevelData>("TryOut", env, 0, new[] { Kill(1), Kill(1), Kill(1) }, 0, (dive, 0));

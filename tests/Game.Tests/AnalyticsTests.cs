@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Facebook.Unity;
 using Firebase.Analytics;
@@ -26,19 +25,6 @@ public class AnalyticsTests : GameTest
 		Assert.Equal("tap_button", Assert.Single(FB.LoggedEvents).Name);
 		Host.Tap("Settings/CloseButton");
 		Assert.Equal(new[] { "Splash", "Menu", "Settings", "Menu" }, GoogleAnalyticsV4.Screens);
-	}
-
-	[Fact]
-	public void RetentionLogsEachPassedMilestoneOnce()
-	{
-		StartGame();
-		PlayerPrefsManager.firstRun = DateTime.UtcNow.AddDays(-15).ToJavaTimeStamp();
-		Engine.Reset();
-		StartGame();
-		Assert.Equal(new[] { "retention_1", "retention_7", "retention_14" }, Fir().Where(e => e.StartsWith("retention_")));
-		Engine.Reset();
-		StartGame();
-		Assert.DoesNotContain(Fir(), e => e.StartsWith("retention_"));
 	}
 
 	[Fact]

@@ -1,11 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -14,33 +10,15 @@ public abstract class ClockTest : GameTest
 {
 	protected const double Day = 86400000;
 	protected double Now = 20000 * Day + 3600000;
-	readonly HttpListener http = new HttpListener();
 
 	protected ClockTest()
 	{
-		// As in a fresh process: no request queue left stalled by an earlier test's reset game.
-		const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(NetworkHelper).GetField("queueCoroutine", S).SetValue(null, null);
-		typeof(NetworkHelper).GetField("requesting", S).SetValue(null, false);
-		var queue = typeof(NetworkHelper).GetField("requestQueue", S);
-		queue.SetValue(null, Activator.CreateInstance(queue.FieldType));
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		http.Prefixes.Add(url);
-		http.Start();
-		Environment.SetEnvironmentVariable("NETWORK_TIME_URL", url);
-		Task.Run(async () =>
+		Environment.SetEnvironmentVariable("NETWORK_TIME_URL", Serve(c =>
 		{
-			while (http.IsListening)
-			{
-				var c = await http.GetContextAsync();
-				var b = Encoding.UTF8.GetBytes("{\"timestamp\":" + Now.ToString("R", CultureInfo.InvariantCulture) + "}");
-				c.Response.OutputStream.Write(b, 0, b.Length);
-				c.Response.Close();
-			}
-		});
+			var b = Encoding.UTF8.GetBytes("{\"timestamp\":" + Now.ToString("R", CultureInfo.InvariantCulture) + "}");
+			c.Response.OutputStream.Write(b, 0, b.Length);
+			c.Response.Close();
+		}));
 	}
 
 	// Starts the game (again, on the saved progress) `later` ms after the last launch, once its clock has synced.
@@ -56,12 +34,6 @@ public abstract class ClockTest : GameTest
 	protected static int Gold => PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold);
 	protected static T[] Rows<T>(string list) where T : Component => Host.Find(list + "/Items").GetComponentsInChildren<T>();
 	protected static bool Shown(string path) => Host.Find(path);
-
-	public override void Dispose()
-	{
-		http.Close();
-		base.Dispose();
-	}
 }
 
 public class DailyTests : ClockTest

@@ -3,10 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using ZALDATO;
 using Xunit;
@@ -14,7 +11,6 @@ using Icon = ZALDATO.GameItem;
 
 public class NetworkTests : GameTest
 {
-	readonly HttpListener http = new HttpListener();
 	readonly string url;
 	// Path, the two ad headers and the body of each request, as the server saw them.
 	readonly ConcurrentQueue<string> seen = new ConcurrentQueue<string>();
@@ -22,35 +18,16 @@ public class NetworkTests : GameTest
 
 	public NetworkTests()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		http.Prefixes.Add(url);
-		http.Start();
-		Task.Run(async () =>
+		url = Serve(c =>
 		{
-			while (http.IsListening)
-			{
-				var c = await http.GetContextAsync();
-				_ = Task.Run(async () =>
-				{
-					maxBusy = Math.Max(maxBusy, Interlocked.Increment(ref busy));
-					var q = c.Request;
-					seen.Enqueue(q.Url.AbsolutePath + " " + q.Headers["pn"] + " " + q.Headers["d"] + " " + new StreamReader(q.InputStream).ReadToEnd());
-					await Task.Delay(50);
-					Interlocked.Decrement(ref busy);
-					c.Response.StatusCode = q.Url.AbsolutePath == "/b" ? 204 : 200;
-					using (var w = new StreamWriter(c.Response.OutputStream)) w.Write(q.Url.AbsolutePath.ToUpper());
-				});
-			}
+			maxBusy = Math.Max(maxBusy, Interlocked.Increment(ref busy));
+			var q = c.Request;
+			seen.Enqueue(q.Url.AbsolutePath + " " + q.Headers["pn"] + " " + q.Headers["d"] + " " + new StreamReader(q.InputStream).ReadToEnd());
+			Thread.Sleep(50);
+			Interlocked.Decrement(ref busy);
+			c.Response.StatusCode = q.Url.AbsolutePath == "/b" ? 204 : 200;
+			using (var w = new StreamWriter(c.Response.OutputStream)) w.Write(q.Url.AbsolutePath.ToUpper());
 		});
-	}
-
-	public override void Dispose()
-	{
-		http.Close();
-		base.Dispose();
 	}
 
 	static GameObject[] Icons(Transform parent, int n) =>
