@@ -357,31 +357,15 @@ public static class GameData
 		return l;
 	}
 
-	static Mission Kill(int n)
-	{
-		var m = So<KilledMission>("Kill" + n);
-		m.killedTotal = n;
-		return m;
-	}
+	static Mission Kill(int n) => Mission<KilledMission>("Kill" + n, m => m.killedTotal = n);
+	static Mission Percent(float p) => Mission<PercentKilledMission>("Percent" + p, m => m.percentKilled = p);
+	static Mission Survive(float p) => Mission<SurvivalMission>("Survive" + p, m => m.percentHP = p);
+	static Mission Hold(float s) => Mission<TimeMission>("Hold" + s, m => m.time = s);
 
-	static Mission Percent(float p)
+	static Mission Mission<T>(string name, Action<T> set) where T : Mission
 	{
-		var m = So<PercentKilledMission>("Percent" + p);
-		m.percentKilled = p;
-		return m;
-	}
-
-	static Mission Survive(float p)
-	{
-		var m = So<SurvivalMission>("Survive" + p);
-		m.percentHP = p;
-		return m;
-	}
-
-	static Mission Hold(float s)
-	{
-		var m = So<TimeMission>("Hold" + s);
-		m.time = s;
+		var m = So<T>(name);
+		set(m);
 		return m;
 	}
 

@@ -106,26 +106,22 @@ public static partial class Scenes
 		var ach = achCanvas.gameObject.AddComponent<AchievementsSceneController>();
 		On(achCanvas, ach.UpdateView, ach.OnUnview);
 		ach.itemContainer = Ui.Node("Items", achCanvas.transform);
-		ach.itemPrefab = Prefab("AchievementItem", g =>
+		// A row of the achievement and daily quest lists: its reward slots and a get button.
+		T Row<T>(string name) where T : Component => Prefab(name, g =>
 		{
-			var i = g.AddComponent<AchievementItem>();
-			i.rewards = Rewards(g.transform);
-			i.getButton = Ui.Button("GetButton", g.transform);
+			var i = g.AddComponent<T>();
+			Ui.Set(i, "rewards", Rewards(g.transform));
+			Ui.Set(i, "getButton", Ui.Button("GetButton", g.transform));
 			return Fill(i);
 		});
+		ach.itemPrefab = Row<AchievementItem>("AchievementItem");
 		Ui.Button("AchievementsButton", root, achCanvas.Show);
 
 		var questCanvas = Screen("DailyQuests", root);
 		var quests = questCanvas.gameObject.AddComponent<DailyQuestsSceneController>();
 		On(questCanvas, quests.UpdateView, quests.OnUnview);
 		quests.itemContainer = Ui.Node("Items", questCanvas.transform);
-		quests.itemPrefab = Prefab("DailyQuestItem", g =>
-		{
-			var i = g.AddComponent<DailyQuestItem>();
-			i.rewards = Rewards(g.transform);
-			i.getButton = Ui.Button("GetButton", g.transform);
-			return Fill(i);
-		});
+		quests.itemPrefab = Row<DailyQuestItem>("DailyQuestItem");
 		Ui.Button("DailyQuestsButton", root, questCanvas.Show);
 
 		// Daily gift, online gift, invite, settings.
