@@ -26,7 +26,6 @@ namespace FullSerializer
         readonly string error;
         internal fsResult(string error) { this.error = error; }
 
-        public bool Succeeded => error == null;
 
         public fsResult AssertSuccessWithoutWarnings()
         {

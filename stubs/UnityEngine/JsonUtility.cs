@@ -18,7 +18,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type) =>
             string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object target) => JsonConvert.PopulateObject(json, target, settings);
 
         // Unity writes no nulls: a null string becomes "", a null list or array empty, a null object a default one.
         sealed class UnityFields : DefaultContractResolver

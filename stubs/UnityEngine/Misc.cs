@@ -83,7 +83,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
         public static void DeleteAll() { D.Clear(); Save(); }
 
         public static void Save()
@@ -181,7 +180,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public float volume { get; set; } = 1;
         public bool isPlaying { get; private set; }
         // Stand-in: every clip started by Play or PlayOneShot, in order.
         [NonSerialized] public readonly List<AudioClip> played = new List<AudioClip>();
@@ -203,7 +201,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public sealed class SerializeField : Attribute { }
@@ -225,7 +222,6 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
-        public string fileName { get; set; }
         public int order { get; set; }
     }
 
