@@ -405,8 +405,8 @@ public class CampaignSceneController : MainPlaySceneController {
             var level = SingletonScriptableObject<DataManager>.Instance.specialLevels[index];
             if (level.unlockLevel > PlayerPrefsManager.playerMaxLevel) {
                 InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
-                // The stage is shown 1-based, hence the +1.
-                popup.Show("Stage locked", string.Format("Pass stage {0} to unlock this stage", level.unlockLevel + 1), null, "GET", null, false);
+                // unlockLevel is the number of the stage whose pass opens this one.
+                popup.Show("Stage locked", string.Format("Pass stage {0} to unlock this stage", level.unlockLevel), null, "GET", null, false);
                 return;
             }
         }

@@ -6,10 +6,13 @@ public class GoldBuff : PowerUp {
     private float speed = 5f;
 
     /// <summary>
-    /// The coin keeps flying to the collector; ReturnToPool is ignored until it arrives.
+    /// The coin keeps flying to the collector; ReturnToPool is ignored until it arrives. It pays
+    /// once, when first collected.
     /// </summary>
     public override void Apply(GameObject collector) {
-        
+        if (target != null) {
+            return;
+        }
         transform.DOComplete(false);
         target = collector;
         

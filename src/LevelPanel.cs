@@ -236,7 +236,7 @@ public class LevelPanel : MonoBehaviour
         nextPlaneButton.SetActive(planeIndex < SingletonScriptableObject<DataManager>.Instance.playerPlanes.Length - 1);
         prevPlaneButton.SetActive(planeIndex > 0);
 
-        planeNameText.text = plane.name.ToUpper();
+        planeNameText.text = SingletonScriptableObject<DataManager>.Instance.playerPlanes[planeIndex].planePrefab.name.ToUpper();
         // currentLevel is zero-based and shown one-based, so 0 displays "LV.1". It also indexes
         // owner.levels.
         planeLevelText.text = "LV." + (planeSpec.currentLevel + 1);
@@ -326,6 +326,19 @@ public class LevelPanel : MonoBehaviour
 
                 PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, preItemPrice, -1);
                 PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, energyCost, -1);
+                // A boost applied from the stock rather than bought here uses one from the stock.
+                if (PlayerPrefsManager.appliedPreItemAmmo > 0 && !ammoPreItem.isSelected)
+                {
+                    PlayerPrefsManager.playerPreItemAmmo--;
+                }
+                if (PlayerPrefsManager.appliedPreItemHealth > 0 && !healthPreItem.isSelected)
+                {
+                    PlayerPrefsManager.playerPreItemHealth--;
+                }
+                if (PlayerPrefsManager.appliedPreItemSkill > 0 && !skillPreItem.isSelected)
+                {
+                    PlayerPrefsManager.playerPreItemSkill--;
+                }
 
                 playBlock();
             });

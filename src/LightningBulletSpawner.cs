@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 public class LightningBulletSpawner : BulletSpawner
@@ -10,8 +9,23 @@ public class LightningBulletSpawner : BulletSpawner
 	public override Bullet BulletAtIndex (int i, bool present = false)
 	{
 		// Each volley strikes the nearest visible planes of the other side, one bolt per target.
-		if (i == 0)
-			targets = GameObject.FindGameObjectsWithTag(airplaneType == AirplaneType.Player ? "Enemy" : "Player").Select(o => o.GetComponent<Airplane>()).Where(a => a != null && a.isVisible()).OrderBy(a => (a.transform.position - transform.position).sqrMagnitude).Take(bulletLevel).ToList();
+		if (i == 0) {
+			targets = new List<Airplane>();
+			GameObject[] found = GameObject.FindGameObjectsWithTag(airplaneType == AirplaneType.Player ? "Enemy" : "Player");
+			foreach (GameObject o in found) {
+				Airplane plane = o.GetComponent<Airplane>();
+				if (plane == null || !plane.isVisible())
+					continue;
+				// Nearest first; planes at the same distance keep their order.
+				float distance = (plane.transform.position - transform.position).sqrMagnitude;
+				int at = targets.Count;
+				while (at > 0 && (targets[at - 1].transform.position - transform.position).sqrMagnitude > distance)
+					at--;
+				targets.Insert(at, plane);
+			}
+			if (targets.Count > bulletLevel)
+				targets.RemoveRange(bulletLevel, targets.Count - bulletLevel);
+		}
 		if (targets.Count == 0 || (i != 0 && i >= targets.Count))
 			return null;
 

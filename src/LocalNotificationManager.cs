@@ -40,12 +40,13 @@ public class LocalNotificationManager : MonoBehaviour
     void OnCreated()
     {
         // Runs only on first creation. It cancels pending reminders and clears shown ones before
-        // any new ones are scheduled.
+        // any new ones are scheduled; energy still short of the max gets its reminder back.
         AndroidNotifications.cancelAll();
         AndroidNotifications.clearAll();
 
         notiIDs = new Dictionary<string, int>();
         notiIDs[NOTI_FULL_ENERGY] = 1;
+        PlayerPrefsManager.RemindFullEnergy();
     }
 
     public void CreateNotification(NotiType type, TimeSpan delay)

@@ -217,7 +217,7 @@ public class MapSceneController : MonoBehaviour
             {
                 InfoPopup infoPopup = Instantiate(DataManager.Instance.infoPopupPrefab);
                 infoPopup.Show("Stage locked",
-                    string.Format("Pass stage {0} to unlock this stage", (specialLevel.unlockLevel + 1)),
+                    string.Format("Pass stage {0} to unlock this stage", specialLevel.unlockLevel),
                     null,
                     "GET",
                     null);

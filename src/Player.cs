@@ -64,6 +64,8 @@ public class Player : Airplane {
 
     public override void CeaseFire () {
         StopAllCoroutines ();
+        // The super upgrade's countdown stops with it, so a revived plane takes pick-ups again.
+        upgradeTime = 0;
 
         shieldSpawner.Deactive();
 
@@ -143,13 +145,15 @@ public class Player : Airplane {
     }
     
     /// <summary>
-    /// Each pass waits a second less than the remaining time after decrementing it, so the total
-    /// wait is far longer than upgradeTime unless a pickup resets it.
+    /// Counts upgradeTime down with the game's time; a pickup meanwhile sets it back to the full
+    /// duration.
     /// </summary>
     private System.Collections.IEnumerator UpgradeSuperCheck () {
         while (upgradeTime > 0) {
-            yield return new WaitForSeconds (--upgradeTime);
+            yield return null;
+            upgradeTime -= Time.deltaTime;
         }
+        upgradeTime = 0;
 
         DeactiveAllGuns();
         ActiveCurrentGuns (bulletCount);

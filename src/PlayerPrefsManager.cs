@@ -43,14 +43,13 @@ public static class PlayerPrefsManager
                 // by the intervals granted (a bought point below max leaves it as it is).
                 lastEnergyTime += step;
             }
-            if (money < old && money < data.maxEnergy && LocalNotificationManager.Instance != null)
-            {
-                // Spent: remind the player when regeneration has filled it up again.
-                LocalNotificationManager.Instance.CreateNotification(NotiType.FULL_ENERGY,
-                    TimeSpan.FromMilliseconds(lastEnergyTime + (data.maxEnergy - money) * data.energyDeltaSec * 1000.0 - now));
-            }
         }
         PlayerPrefs.SetInt("money" + type, money);
+        if (type == GameCurrencyType.Energy && money < old)
+        {
+            // Spent: remind the player when regeneration has filled it up again.
+            RemindFullEnergy();
+        }
         switch (type)
         {
             case GameCurrencyType.Gold:
@@ -62,6 +61,24 @@ public static class PlayerPrefsManager
             case GameCurrencyType.Energy:
                 Post(EventID.OnPlayerEnergyChanged);
                 break;
+        }
+    }
+
+    /// <summary>
+    /// With energy below the max, schedules the FULL_ENERGY reminder for when regeneration fills it.
+    /// </summary>
+    public static void RemindFullEnergy()
+    {
+        DataManager data = DataManager.Instance;
+        int money = GetMoneyWithType(GameCurrencyType.Energy);
+        if (money >= data.maxEnergy || LocalNotificationManager.Instance == null)
+        {
+            return;
+        }
+        double left = lastEnergyTime + (data.maxEnergy - money) * data.energyDeltaSec * 1000.0 - Singleton<NetworkSync>.Instance.currentTime;
+        if (left > 0)
+        {
+            LocalNotificationManager.Instance.CreateNotification(NotiType.FULL_ENERGY, TimeSpan.FromMilliseconds(left));
         }
     }
 

@@ -229,7 +229,7 @@ public class ShopSceneController : MonoBehaviour
         Player p = Instantiate(SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex].planePrefab);
         p.transform.SetParent(thumbnail, false);
         // Display infomation
-        nameText.text = p.name.ToUpper();
+        nameText.text = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex].planePrefab.name.ToUpper();
         PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex];
         PlaneSpec playerData = PlayerPrefsManager.playerPlaneDataList[currentIndex];
         int viewLevel = playerData.currentLevel;

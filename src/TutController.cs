@@ -47,12 +47,13 @@ public class TutController : MonoBehaviour {
 		// Kept across scene loads together with its static step counter.
 		DontDestroyOnLoad (gameObject);
 
-		// With a saved step, only Show_After_mainPlay runs, and it reacts only to step 14. Any
-		// other saved step shows nothing here.
+		// With a saved step, the menu walk (steps 1 to 11) goes on from it, and Show_After_mainPlay
+		// reacts to step 14. Any other saved step shows nothing here.
 		if (PlayerPrefs.HasKey ("check_Step_tutorial")) {
 			check_Step_tutorial = PlayerPrefs.GetInt ("check_Step_tutorial");
 			print ("<color=green>=======================</color>" + check_Step_tutorial);
 
+			Show_Menu_Step ();
 			Show_After_mainPlay ();
 		} else {
 			EnableObject ();
@@ -63,7 +64,8 @@ public class TutController : MonoBehaviour {
 
 	/// <summary>
 	/// Shows child i and hides child j of the pointer effect, then moves it onto go, centred. The
-	/// effect must already be instantiated by ShowBtnTut1 or Show_After_mainPlay, or this throws.
+	/// effect must already be instantiated by ShowBtnTut1, Show_Menu_Step or Show_After_mainPlay, or
+	/// this throws.
 	/// </summary>
 	public void Set_Poss_obj_Tut_Eff(GameObject go,int i,int j){
 		obj_crr_obj_Tut_Eff.transform.GetChild (i).gameObject.SetActive (true);
@@ -250,6 +252,25 @@ public class TutController : MonoBehaviour {
 			check_Step_tutorial = 12;
 			PlayerPrefs.SetInt ("check_Step_tutorial", check_Step_tutorial);
 		}
+	}
+
+	/// <summary>
+	/// Puts the shadow and the pointer back on the control that the saved menu step waits for.
+	/// </summary>
+	void Show_Menu_Step(){
+		if (check_Step_tutorial < 1 || check_Step_tutorial > 11) {
+			return;
+		}
+		GameObject[] controls = { btn_DaiGif, btn_CollectDailyGift, btn_CloseDailyGift, btn_Campaign, obj_Level_1, btn_Easy,
+			obj_Item_Support, obj_Item_Health, obj_Item_Ammo, obj_Item_Skill, btn_Play_Game };
+		GameObject control = controls [check_Step_tutorial - 1];
+		obj_shadowPanel.SetActive (true);
+		obj_shadowPanel.GetComponent<Canvas> ().sortingOrder = 40;
+		control.GetComponent<Canvas> ().sortingOrder = 41;
+		obj_crr_obj_Tut_Eff = (GameObject)Instantiate (obj_Tut_Eff);
+		// The close and easy buttons take the pointer's other child, as their steps show it.
+		bool other = check_Step_tutorial == 3 || check_Step_tutorial == 6;
+		Set_Poss_obj_Tut_Eff (control, other ? 1 : 2, other ? 2 : 1);
 	}
 
 	public void Show_After_mainPlay(){

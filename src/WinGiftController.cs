@@ -43,7 +43,7 @@ public class WinGiftController : MonoBehaviour {
 	void OnFinishVideoReward() {
 		ZALDATOScripts.THIS.OnZALDATOBonusHandler -= OnFinishVideoReward;
 		ZALDATOScripts.THIS.OnZALDATOAdsLoadFailHandler -= OnUnfinishVideoReward;
-		int index = Mathf.Min (PlayerPrefsManager.receivedWinGift, DataManager.Instance.winGifts.Length - 1);
+		int index = Mathf.Min (PlayerPrefsManager.receivedWinGift - 1, DataManager.Instance.winGifts.Length - 1);
 		WeightedWinGiftGroup group = DataManager.Instance.winGifts [index];
 		MoneyGift gift = new MoneyGift ();
 		if (group.gifts.Length == 1) {

@@ -29,7 +29,7 @@ public static partial class Scenes
 		var itemShop = menu.allItemShopController = ItemShop(root, menu);
 		menu.allItemShopCanvas = itemShop.GetComponent<UIController>();
 		var map = Ui.Add<MapSceneController>("MapController", root);
-		var preShop = map.preItemShopPanel = PreItemShop(root, map.OpenPreItemShop);
+		var preShop = map.preItemShopPanel = PreItemShop(root);
 
 		// Map: markers are built by MapSceneController.Awake on the positions below; MapView refreshes it when shown.
 		var mapCanvas = menu.mapCanvas = Screen("Map", root);
@@ -183,6 +183,10 @@ public static partial class Scenes
 		walk.menuController = menu;
 		walk.levelPanel = levelPanel;
 
+		// The screens the back key closes, those drawn over others first.
+		foreach (Component s in new Component[] { itemShop, preShop, planeShop, levelPanel, map.feedbackCanvas, mapCanvas, achCanvas,
+			questCanvas, giftCanvas, onlineCanvas, inviteCanvas, rankCanvas, settingsCanvas })
+			menu.popups.Add(s.gameObject);
 		menu.gameObject.SetActive(true);
 
 		// The kept tutorial (made with the first menu) points at this menu's controls and hears their taps.

@@ -14,7 +14,6 @@ public static partial class Scenes
 		pp.musicToggle = Ui.Toggle("MusicToggle", pause.transform, pp.ToggleMusic);
 		pp.soundToggle = Ui.Toggle("SoundToggle", pause.transform, pp.ToggleSound);
 		Ui.Button("ResumeButton", pause.transform, pause.Hide);
-		Tap(Ui.Button("QuitButton", pause.transform, pause.Hide), () => c.gameController.EndGame(false));
 		Fill(pp);
 
 		var mission = c.missionText = Ui.Add<UIController>("Mission", t, false);
@@ -66,9 +65,11 @@ public static partial class Scenes
 		c.tutorial = Ui.Node("Tutorial", t, false);
 		Tap(Ui.Button("OkButton", c.tutorial.transform, () => c.tutorial.SetActive(false)), c.StartGame);
 
-		var preShop = c.preItemShopPanel = PreItemShop(t, c.OpenPreItemShop);
+		var preShop = c.preItemShopPanel = PreItemShop(t);
 		c.levelPanel = LevelCanvas(t, c, preShop.GetComponent<UIController>(), c.OpenPreItemShop);
 		c.levelCanvas = c.levelPanel.GetComponent<UIController>();
+		// The back key closes these, over the item shop that Play lists.
+		c.popups.AddRange(new[] { preShop.gameObject, c.levelCanvas.gameObject, pause.gameObject });
 		Fill(c);
 		c.gameObject.SetActive(true);
 	}
@@ -126,6 +127,7 @@ public static partial class Scenes
 		Ui.Button("PauseButton", hud, sc.PauseGame);
 		sc.allItemShopController = ItemShop(t);
 		sc.allItemShopCanvas = sc.allItemShopController.GetComponent<UIController>();
+		sc.popups.Add(sc.allItemShopCanvas.gameObject);
 		return sc;
 	}
 }

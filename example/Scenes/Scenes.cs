@@ -183,11 +183,26 @@ public static partial class Scenes
 		p.preItemPriceButton = Ui.MyButton("PreItemPrice", t);
 		p.walkthroughButtons = new Button[0];
 		Tap(Ui.Button("PreItemShopButton", t, preShop.Show), () => openShop(Pre(PreItemType.Damange)));
+		// A row per stocked item: its stock applies the boost for this stage, its buy opens the shop on its packs.
+		foreach (var type in new[] { PreItemType.Damange, PreItemType.Health, PreItemType.Skill })
+		{
+			var c = Ui.Add<PreItemController>(type + "Item", t);
+			c.item = Pre(type);
+			c.itemImage = Ui.Image("Image", c.transform);
+			c.buyButton = Tap(Ui.Button("BuyButton", c.transform, preShop.Show), () => openShop(c.item));
+			c.stockButton = Ui.Button("StockButton", c.transform);
+			Ui.Text("Count", c.stockButton.transform);
+			c.stockButton.onClick.AddPersistentListener<bool>(c.SelectItem, true);
+			c.stockButton.onClick.AddPersistentListener<bool>(c.UpdateButton, true);
+			c.selectButton = Ui.Button("SelectButton", c.transform);
+			c.selectButton.onClick.AddPersistentListener<bool>(c.SelectItem, false);
+			c.selectButton.onClick.AddPersistentListener<bool>(c.UpdateButton, false);
+		}
 		return Fill(p);
 	}
 
-	// The pre-item shop: a row per stocked item (buy opens its packs) and the packs of the item in view.
-	static PreItemShopPanel PreItemShop(Transform parent, UnityAction<PreItem> openShop)
+	// The pre-item shop: the packs of the item in view.
+	static PreItemShopPanel PreItemShop(Transform parent)
 	{
 		var s = Screen("PreItemShop", parent);
 		var p = s.gameObject.AddComponent<PreItemShopPanel>();
@@ -199,20 +214,6 @@ public static partial class Scenes
 			pack.quantity = quantities[i];
 			pack.image = Ui.Image("Image", pack.transform);
 			pack.buyButton = Ui.MyButton("BuyButton", pack.transform, pack.BuyItem);
-		}
-		foreach (var type in new[] { PreItemType.Damange, PreItemType.Health, PreItemType.Skill })
-		{
-			var c = Ui.Add<PreItemController>(type + "Item", s.transform);
-			c.item = Pre(type);
-			c.itemImage = Ui.Image("Image", c.transform);
-			c.buyButton = Ui.Button("BuyButton", c.transform, () => openShop(c.item));
-			c.stockButton = Ui.Button("StockButton", c.transform);
-			Ui.Text("Count", c.stockButton.transform);
-			c.stockButton.onClick.AddPersistentListener<bool>(c.SelectItem, true);
-			c.stockButton.onClick.AddPersistentListener<bool>(c.UpdateButton, true);
-			c.selectButton = Ui.Button("SelectButton", c.transform);
-			c.selectButton.onClick.AddPersistentListener<bool>(c.SelectItem, false);
-			c.selectButton.onClick.AddPersistentListener<bool>(c.UpdateButton, false);
 		}
 		return Fill(p);
 	}

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Firebase.RemoteConfig
 {
     public enum LastFetchStatus { Success, Failure, Pending }
-    public enum FetchFailureReason { Invalid, Throttled, Error }
+    public enum FetchFailureReason { Throttled, Error }
 
     public struct ConfigInfo
     {

@@ -6,11 +6,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Purchasing
 {
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum PurchaseFailureReason { PurchasingUnavailable, DuplicateTransaction }
 
     public class ProductDefinition
     {

@@ -224,9 +224,7 @@ namespace UnityEngine
         static float dt, udt;
         public static float time => (float)t;
         public static float deltaTime => dt;
-        public static float unscaledTime => (float)ut;
         public static float unscaledDeltaTime => udt;
-        public static float realtimeSinceStartup => (float)ut;
         public static float fixedDeltaTime => Engine.FrameStep;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }

@@ -23,7 +23,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        internal bool IsAsset => transform.root.go.assetRoot;
         public bool activeSelf => selfActive;
         // Assets (Engine.Prefab hierarchies) are never active in the hierarchy, as prefab assets in Unity.
         public bool activeInHierarchy => selfActive && !destroyed && (transform.par == null ? !assetRoot : transform.par.go.activeInHierarchy);

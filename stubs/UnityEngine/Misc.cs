@@ -19,11 +19,6 @@ namespace UnityEngine
         public static string lastOpenedURL { get; private set; }
         public static void OpenURL(string url) => lastOpenedURL = url;
 
-        public static string persistentDataPath
-        {
-            get { var d = SaveDir; Directory.CreateDirectory(d); return d; }
-        }
-
         internal static string SaveDir
         {
             get
@@ -222,7 +217,6 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

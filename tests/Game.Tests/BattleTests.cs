@@ -43,6 +43,14 @@ public abstract class BattleTest : GameTest
 		}
 	}
 
+	// The plane is shot down and offered a rescue.
+	protected static void Die()
+	{
+		Plane.shieldSpawner.Deactive();
+		Plane.Hit(float.MaxValue);
+		Assert.True(Engine.RunUntil(() => Shown("Rescue"), 10));
+	}
+
 	protected static bool Shown(string panel) => Host.Find(panel) != null;
 	protected static bool Ends(string panel, float max = 40) => Engine.RunUntil(() => Shown(panel), max);
 }
@@ -63,6 +71,7 @@ public class BattleTests : BattleTest
 		Assert.Equal(7, Gc.enemyTotal);
 		Assert.Equal(7, Gc.killedCount);
 		Assert.Equal(7 * 30, Gc.score);
+		Assert.Equal(7, Gc.playerController.goldCollected); // a coin each, paid once
 		Assert.Equal(1, PlayerPrefsManager.playerLevelDataList[0].star);
 		Assert.Equal(19, PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy));
 		Assert.Empty(Engine.Errors);
@@ -161,6 +170,38 @@ public class BattleTests : BattleTest
 		Assert.True(Plane.shieldSpawner.shield.activeSelf);
 		Plane.Hit(100);
 		Assert.Equal(800, Plane.healthPoint);
+	}
+
+	// The super pick-up flies the top guns for its duration, a repeat restarting it; a shoot-down ends it, and the rescued plane takes pick-ups again.
+	[Fact]
+	public void SuperUpgradeLastsItsDurationAndEndsWithAShootDown()
+	{
+		var gc = Battle(1);
+		// Kills here drop shields alone, so only the test's pick-ups change the guns.
+		gc.powerUps = GameData.PowerUps.Where(w => w.powerUpPrefab is ShieldActivate).ToDictionary(w => w.powerUpPrefab, w => w.weight);
+		int Tier() => System.Array.FindLastIndex(Plane.mainGunEachLevels, l => l.bulletSpawners[0].gameObject.activeSelf);
+		void PickUp<T>() where T : PowerUp
+		{
+			GameData.PowerUps.First(w => w.powerUpPrefab is T).powerUpPrefab.GetPooledInstance<PowerUp>(Plane.transform.position);
+			Engine.Frame();
+		}
+		PickUp<UpgradeSuper>();
+		Assert.Equal(3, Tier());
+		Engine.Run(2);
+		PickUp<UpgradeSuper>();
+		Engine.Run(4.8f);
+		Assert.Equal(3, Tier());
+		Engine.Run(0.4f);
+		Assert.Equal(0, Tier());
+		PickUp<UpgradeSuper>();
+		Die();
+		Assert.True(Host.Tap("WatchAdButton"));
+		Assert.True(Engine.RunUntil(() => Tier() == 0, 5));
+		PickUp<UpgradeGun>();
+		Assert.Equal(1, Tier());
+		PickUp<UpgradeSuper>();
+		Assert.Equal(3, Tier());
+		Assert.Empty(Engine.Errors);
 	}
 
 	// Stage 3: after the escorts a warning, then the boss; at half health it splits and both halves must die.

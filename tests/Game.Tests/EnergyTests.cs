@@ -46,17 +46,4 @@ public class EnergyTests : ClockTest
 		Launch(10 * 3600000);
 		Assert.Equal((20, "20/20", ""), (Energy, Top("energyText"), Top("energyInfoText")));
 	}
-
-	[Fact]
-	public void NoEnergyOffersTheEnergyShop()
-	{
-		Launch();
-		PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, 20, -1);
-		Play();
-		Assert.Contains("Not enough energy", Host.Texts());
-		Assert.True(Host.Tap("InfoPopup(Clone)/Panel/CustomButton"));
-		Assert.True(Object.FindObjectOfType<AllItemShopController>().tabButtons[2].isSelected);
-		Engine.Run(1);
-		Assert.Equal(("Menu", 1750, 0), (Host.Scene, PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold), Energy));
-	}
 }

@@ -24,10 +24,13 @@ public class LevelPanelTests : GameTest
 		Assert.True(Steps.Has("STAGE 1"));
 		Assert.Equal(Mission(0, 0), p.description.text);
 		Assert.True(p.easyButton.isSelected && p.normalButton.isUnavailable && p.hardButton.isUnavailable);
-		Assert.Equal("800", p.planeHPText.text);
+		Assert.Equal(("800", "FALCON"), (p.planeHPText.text, p.planeNameText.text));
 		Assert.False(p.prevPlaneButton.activeSelf);
 		Assert.True(Host.Tap("Level/DamangePreItem"));
-		Assert.Equal("200", Price);
+		Assert.True(Host.Tap("Level/SkillPreItem"));
+		Assert.Equal(("700", "Active"), (Price, p.preItemType.text));
+		Assert.True(Host.Tap("Level/SkillPreItem")); // a second tap drops it
+		Assert.Equal(("200", 0f), (Price, PlayerPrefsManager.appliedPreItemSkill));
 		Assert.True(Host.Tap("Level/PlayButton"));
 		Assert.True(Engine.RunUntil(() => Host.Scene == "MainPlay", 5));
 		Assert.Equal(1550, Gold);
@@ -84,19 +87,12 @@ public class LevelPanelTests : GameTest
 	}
 
 	[Fact]
-	public void PreItemsAddUpAndResetWithEachStage()
+	public void PreItemsBeyondTheGoldShowRedAndResetWithEachStage()
 	{
 		StartGame();
 		Open("Level1/LevelNormal(Clone)");
 		var p = Panel;
-		Host.Tap("Level/SupportPreItem");
 		Host.Tap("Level/SkillPreItem");
-		Assert.Equal("800", Price);
-		Assert.Equal("Active", p.preItemType.text);
-		Host.Tap("Level/SupportPreItem");
-		Assert.Equal("500", Price);
-		Assert.Equal(0, PlayerPrefsManager.appliedPreItemSupport);
-		Assert.Equal(1, PlayerPrefsManager.appliedPreItemSkill);
 		Assert.NotEqual(Color.red, p.preItemPriceButton.mainText.color);
 		PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, 1350, -1);
 		Host.Tap("Level/HealthPreItem");

@@ -56,7 +56,7 @@ public class MapTests : GameTest
 			Steps.Back();
 		}
 		Check(L2, "Complete previous stages first");
-		Check(S1, "Pass stage 2 to unlock this stage");
+		Check(S1, "Pass stage 1 to unlock this stage"); // the stage whose pass opens it
 		PlayerPrefsManager.playerMaxLevel = 2; // reached, but stage 2 needs 1 star and stage 3 needs 2
 		Check(L2, "Need 1 star more to unlock this stage");
 		Check(L3, "Need 2 stars more to unlock this stage");
@@ -105,22 +105,20 @@ public class MapTests : GameTest
 		Assert.Equal(0, PlayerPrefsManager.winCount);
 		Assert.True(Host.Tap("WinGift(Clone)", 2));
 		Assert.True(Steps.Has("Watch an ad\nto receive the reward?"));
+		int gold = PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold);
+		Assert.True(Host.Tap("CustomButton"));
+		Assert.True(Steps.Has("You got a gift"));
+		Assert.True(Host.Tap("GiftPopup(Clone)/Panel/GetButton"));
+		Assert.Equal(gold + 200, PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold)); // the first gift is from the first group
+		Assert.Null(Host.Find("WinGift(Clone)"));
+		PlayerPrefsManager.winCount = 1;
+		Host.Tap("Map/CloseButton");
+		Host.Tap("CampaignButton");
+		Host.Tap("WinGift(Clone)", 2);
 		System.Environment.SetEnvironmentVariable("ADS_NO_FILL", "1");
 		Assert.True(Host.Tap("CustomButton"));
 		Assert.True(Steps.Has("No ad is available right now. Please try again later."));
 		Assert.Null(Host.Find("WinGift(Clone)"));
-		Steps.Back();
-		System.Environment.SetEnvironmentVariable("ADS_NO_FILL", null);
-		PlayerPrefsManager.winCount = 1;
-		Host.Tap("Map/CloseButton");
-		Host.Tap("CampaignButton");
-		int Wealth() => PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold) + PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Diamond) + PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy);
-		int before = Wealth();
-		Host.Tap("WinGift(Clone)", 2);
-		Host.Tap("CustomButton");
-		Assert.True(Steps.Has("You got a gift"));
-		Assert.True(Host.Tap("GiftPopup(Clone)/Panel/GetButton"));
-		Assert.True(Wealth() > before);
 		Assert.Equal(2, PlayerPrefsManager.receivedWinGift);
 		Assert.Empty(Engine.Errors);
 	}

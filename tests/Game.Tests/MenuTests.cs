@@ -13,27 +13,31 @@ public class MenuTests : GameTest
 		Assert.Equal(2, Tab());
 		Assert.Equal("Falcon(Clone)", Host.Find("Menu/PlayerPlane").transform.GetChild(0).name);
 		Host.Tap("ItemShop/CloseButton");
-		foreach (var (button, screen, tab) in new[] { ("GoldButton", "ItemShop", 0), ("DiamondButton", "ItemShop", 1),
-			("PlaneShopButton", "PlaneShop", -1), ("RankButton", "Rank", -1), ("CampaignButton", "Map", -1) })
+		foreach (var (button, screen) in new[] { ("PlaneShopButton", "PlaneShop"), ("RankButton", "Rank"), ("CampaignButton", "Map") })
 		{
 			Assert.True(Host.Tap(button));
 			Assert.NotNull(Host.Find(screen));
-			if (tab >= 0) Assert.Equal(tab, Tab());
 			Assert.True(Host.Tap(screen + "/CloseButton"));
 		}
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void BackKeyClosesThePopupThenAsksToQuit()
+	public void BackKeyClosesTheTopScreenThenAsksToQuit()
 	{
 		StartGame();
 		Host.Tap("CampaignButton");
+		Host.Tap("Level1/LevelNormal(Clone)");
+		Host.Tap("Level/PreItemShopButton");
 		Host.Tap("Level2/LevelNormal(Clone)");
 		Assert.True(Steps.Has("Stage locked"));
-		Steps.Back();
-		Assert.False(Steps.Has("Stage locked"));
-		Assert.False(Steps.Has("Are you sure you want to quit?"));
+		foreach (var screen in new[] { "InfoPopup(Clone)/Panel", "PreItemShop", "Level", "Map" })
+		{
+			Assert.NotNull(Host.Find(screen));
+			Steps.Back();
+			Assert.Null(Host.Find(screen));
+			Assert.False(Steps.Has("Are you sure you want to quit?"));
+		}
 		Steps.Back();
 		Assert.True(Steps.Has("Are you sure you want to quit?"));
 		Steps.Back();

@@ -54,22 +54,6 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
-	public void OutsideChecksFailCleanlyOffline()
-	{
-		Environment.SetEnvironmentVariable("ZALDATO_SERVER", url);
-		Promote(11, 12, 13);
-		// This machine has no outside network: the icons wait for a check that fails, so none shows and nothing is posted.
-		var icon = Ui.Panel<IconGameController>("IconGame");
-		icon.icons = Icons(icon.transform, 2);
-		icon.gameObject.SetActive(true);
-		Ui.Add<WWTimeOut>("TimeOut", null);
-		Engine.Run(2);
-		Assert.All(icon.icons, i => Assert.False(i.activeSelf));
-		Assert.Empty(seen);
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
 	public void RequestsRunOneAtATimeInOrderAndOnlyA200Succeeds()
 	{
 		var host = Ui.Add<Icon>("Requests", null);

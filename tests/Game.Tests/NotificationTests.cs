@@ -39,4 +39,17 @@ public class NotificationTests : GameTest
 		PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, 1);
 		Assert.Empty(AndroidNotifications.Scheduled);
 	}
+
+	// Energy left short of the max has its reminder pending again after a restart.
+	[Fact]
+	public void RestartKeepsTheFullEnergyReminder()
+	{
+		StartGame();
+		PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, 5, -1);
+		double full = PlayerPrefsManager.lastEnergyTime + 5 * 180000;
+		Steps.Restart();
+		var n = Assert.Single(AndroidNotifications.Scheduled);
+		Assert.Equal(1, n.id);
+		Assert.InRange(n.delay.TotalMilliseconds - (full - Now), 0, 10000); // counted from the restart
+	}
 }

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
-using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -28,19 +24,18 @@ public class PauseTests : BattleTest
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	// The back key pauses too; quitting from the pause loses the stage with no rescue.
+	// The back key pauses, and closes the pause again.
 	[Fact]
-	public void BackKeyPausesAndQuitLosesTheStage()
+	public void BackKeyPausesAndResumes()
 	{
 		Battle(fire: false);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Run(0.5f);
+		Steps.Back();
 		Assert.True(Shown("Pause"));
-		Assert.True(Host.Tap("QuitButton"));
-		Assert.True(Ends("Lose", 10));
-		Assert.False(Shown("Rescue"));
-		var lost = FirebaseAnalytics.LoggedEvents.Single(e => e.Name == "lose_stage");
-		Assert.Equal(1000L, lost.Parameters.Single(p => p.Name == "lose_position").Value);
+		Assert.Equal(0, Time.timeScale);
+		Steps.Back();
+		Assert.False(Shown("Pause"));
+		Assert.Equal(1, Time.timeScale);
+		Assert.Null(Host.Find("InfoPopup(Clone)"));
 	}
 
 	[Fact]
@@ -61,11 +56,7 @@ public class PauseTests : BattleTest
 		Assert.True(Host.Tap("MusicToggle"));
 		Assert.True(PlayerPrefsManager.disableMusic);
 		Assert.True(SoundManager.instance.musicSource.mute);
-		var console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try { Assert.True(Host.Tap("ShareButton")); }
-		finally { Console.SetOut(console); }
-		Assert.Contains("local-user_1", log.ToString());
+		Assert.True(Host.Tap("ShareButton"));
+		Assert.Empty(Engine.Errors);
 	}
 }

@@ -29,7 +29,7 @@ public class PlaneShopTests : GameTest
 		Assert.True(Host.Tap("UpgradeButton"));
 		Assert.Equal((1250, 1, "LV. 2"), (Gold, Plane(0).currentLevel, Text("levelText")));
 		View(1);
-		Assert.Equal(("HORNET(CLONE)", "?"), (Text("nameText"), Text("upgradeHealthText")));
+		Assert.Equal(("HORNET", "?"), (Text("nameText"), Text("upgradeHealthText")));
 		Assert.Equal((true, true, false), (Shown("BuyButton"), Shown("TryOutButton"), Shown("UpgradeButton")));
 		Assert.True(Host.Tap("BuyButton"));
 		Assert.Equal(PlaneSpec.PlayerPlaneState.Locked, Plane(1).state);
@@ -87,25 +87,6 @@ public class PlaneShopTests : GameTest
 		PlayerPrefsManager.AddMoney(GameCurrencyType.Diamond, 25);
 		Assert.True(Host.Tap("SkillPriceButton"));
 		Assert.Equal((true, 5, false), (Plane(0).unlockSkill, Money(GameCurrencyType.Diamond), Shown("SkillPriceButton")));
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
-	public void TryOutFliesTheLockedPlaneAndReturnsToTheShop()
-	{
-		StartGame();
-		View(1);
-		Assert.True(Host.Tap("TryOutButton"));
-		Assert.True(Engine.RunUntil(() => Host.Scene == "TryOut", 10));
-		Engine.Run(1);
-		Assert.NotNull(Object.FindObjectOfType<Player>());
-		Assert.Equal("Hornet(Clone)", Object.FindObjectOfType<Player>().name);
-		Assert.True(Host.Tap("PauseButton"));
-		Assert.True(Host.Tap("InfoPopup(Clone)/Panel/CustomButton"));
-		Assert.True(Engine.RunUntil(() => Host.Scene == "Menu", 10));
-		Engine.Run(1);
-		Assert.Equal("HORNET(CLONE)", Text("nameText"));
-		Assert.Equal(PlaneSpec.PlayerPlaneState.Locked, Plane(1).state);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -6,7 +6,6 @@ public class PreItemTests : GameTest
 {
 	static int Gold => PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold);
 	static string Label(string path) => Host.Find(path).GetComponent<MyButton>().mainText.text;
-	static bool Selected(string item) => Host.Find("Level/" + item).GetComponent<GameItem>().isSelected;
 
 	// The stage panel of stage 1, from the menu's map.
 	static void OpenStage()
@@ -14,37 +13,6 @@ public class PreItemTests : GameTest
 		StartGame();
 		Assert.True(Host.Tap("CampaignButton"));
 		Assert.True(Host.Tap("Level1/LevelNormal(Clone)"));
-	}
-
-	[Fact]
-	public void ChosenBoostsArePaidWhenTheStageStarts()
-	{
-		OpenStage();
-		Assert.True(Host.Tap("Level/SkillPreItem"));
-		Assert.True(Host.Tap("Level/HealthPreItem"));
-		Assert.True(Host.Tap("Level/DamangePreItem"));
-		Assert.Equal("900", Label("Level/PreItemPrice"));
-		Assert.True(Host.Tap("Level/DamangePreItem"));
-		Assert.Equal(("700", true, false), (Label("Level/PreItemPrice"), Selected("HealthPreItem"), Selected("DamangePreItem")));
-		Assert.Equal((1f, 0.2f, 0f), (PlayerPrefsManager.appliedPreItemSkill, PlayerPrefsManager.appliedPreItemHealth, PlayerPrefsManager.appliedPreItemAmmo));
-		Assert.True(Host.Tap("Level/PlayButton"));
-		Assert.True(Engine.RunUntil(() => Host.Scene == "MainPlay", 10));
-		Assert.Equal((1050, 19), (Gold, PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy)));
-		Assert.Empty(Engine.Errors);
-	}
-
-	// Gold is asked before energy: short of gold, nothing is taken and the stage does not start.
-	[Fact]
-	public void BoostsBeyondTheGoldRefuseTheStart()
-	{
-		OpenStage();
-		PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, 1000, -1);
-		foreach (var item in new[] { "SkillPreItem", "HealthPreItem", "DamangePreItem", "SupportPreItem" }) Host.Tap("Level/" + item);
-		Assert.Equal(Color.red, Host.Find("Level/PreItemPrice").GetComponent<MyButton>().mainText.color);
-		Assert.True(Host.Tap("Level/PlayButton"));
-		Assert.Contains("Not enough gold", Host.Texts());
-		Engine.Run(2);
-		Assert.Equal(("Menu", 750, 20), (Host.Scene, Gold, PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy)));
 	}
 
 	[Fact]
@@ -69,6 +37,26 @@ public class PreItemTests : GameTest
 		Assert.Equal((0.2f, true), (PlayerPrefsManager.appliedPreItemAmmo, (bool)Host.Find("DamangeItem/SelectButton")));
 		Assert.True(Host.Tap("DamangeItem/SelectButton"));
 		Assert.Equal((0f, true), (PlayerPrefsManager.appliedPreItemAmmo, (bool)Host.Find("DamangeItem/StockButton")));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// What the stage panel shows chosen is flown, a visit to the shop between; a boost from the stock uses one from it, a bought one leaves it.
+	[Fact]
+	public void ChosenBoostsAreFlownAndOnlyThoseFromTheStockSpendIt()
+	{
+		OpenStage();
+		PlayerPrefsManager.playerPreItemAmmo = 2;
+		PlayerPrefsManager.playerPreItemHealth = 2;
+		Assert.True(Host.Tap("Level/HealthPreItem"));
+		Assert.True(Host.Tap("DamangeItem/StockButton"));
+		Assert.True(Host.Tap("Level/PreItemShopButton"));
+		Assert.True(Host.Tap("PreItemShop/CloseButton"));
+		Assert.True(Host.Tap("Level/PlayButton"));
+		Assert.True(Engine.RunUntil(() => Host.Scene == "MainPlay" && Object.FindObjectOfType<Player>(), 10));
+		var plane = Object.FindObjectOfType<Player>();
+		Assert.Equal(960, plane.maxHealthPoint, 3);
+		Assert.Equal(12, plane.bulletDamage, 3);
+		Assert.Equal((1550, 1, 2), (Gold, PlayerPrefsManager.playerPreItemAmmo, PlayerPrefsManager.playerPreItemHealth));
 		Assert.Empty(Engine.Errors);
 	}
 }

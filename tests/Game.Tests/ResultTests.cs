@@ -12,13 +12,6 @@ public class ResultTests : BattleTest
 	static bool On(string star) => Host.Find(star).GetComponent<Toggle>().isOn;
 	static bool Logged(string name) => FirebaseAnalytics.LoggedEvents.Any(e => e.Name == name);
 
-	static void Die()
-	{
-		Plane.shieldSpawner.Deactive();
-		Plane.Hit(float.MaxValue);
-		Assert.True(Engine.RunUntil(() => Shown("Rescue"), 10));
-	}
-
 	[Fact]
 	public void WonStageShowsItsResultsPaysAndOffersTheNext()
 	{

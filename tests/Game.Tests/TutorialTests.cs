@@ -64,4 +64,27 @@ public class TutorialTests : GameTest
 		Assert.False(Shadow);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// Left mid-walk, a restart goes on from the saved step, and each button still does its own work.
+	[Fact]
+	public void RestartMidWalkGoesOnFromTheSavedStep()
+	{
+		StartGame();
+		Assert.True(Host.Tap("DailyGiftButton"));
+		Steps.Restart();
+		Assert.True(Shadow);
+		Assert.True(Host.Tap("DailyGiftButton"));
+		AtStep(2, "DailyGift/CollectButton");
+		Assert.True(Host.Tap("DailyGift/CollectButton"));
+		Assert.NotNull(Host.Find("GiftPopup(Clone)/Panel"));
+		AtStep(3, "DailyGift/CloseButton");
+		PlayerPrefs.SetInt("check_Step_tutorial", 5);
+		Steps.Restart();
+		Assert.True(Host.Tap("CampaignButton"));
+		AtStep(5, "Level1/LevelNormal(Clone)");
+		Assert.True(Host.Tap("Level1/LevelNormal(Clone)"));
+		Assert.NotNull(Host.Find("Level"));
+		AtStep(6, "Level/Easy");
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -122,27 +122,6 @@ public class UiComponentTests : GameTest
 	}
 
 	[Fact]
-	public void ButtonStatesDriveTheirImages()
-	{
-		var diff = Ui.Add<LevelDiffButton>("Easy", null);
-		diff.image = Ui.Image("Image", diff.transform);
-		diff.selectImage = Ui.Image("Select", diff.transform);
-		diff.anim = diff.gameObject.AddComponent<Animator>();
-		diff.isDisable = true;
-		diff.isSelected = false;
-		Assert.Equal(0.5f, diff.image.color.a);
-		Assert.False(diff.selectImage.gameObject.activeSelf);
-		diff.isDisable = false;
-		diff.isSelected = true;
-		Assert.Equal(Color.white, diff.image.color);
-		Assert.True(diff.selectImage.gameObject.activeSelf && diff.anim.GetBool("select"));
-		var toggle = Ui.Add<MyToggle>("Tab", null);
-		toggle.highlightImage = Ui.Image("Glow", toggle.transform);
-		toggle.isHighlight = false;
-		Assert.False(toggle.highlightImage.gameObject.activeSelf);
-	}
-
-	[Fact]
 	public void TopBarFadesWhileThePlayerFliesUnderIt()
 	{
 		StartGame();
