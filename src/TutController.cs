@@ -258,7 +258,8 @@ public class TutController : MonoBehaviour {
 	/// Puts the shadow and the pointer back on the control that the saved menu step waits for.
 	/// </summary>
 	void Show_Menu_Step(){
-		if (check_Step_tutorial < 1 || check_Step_tutorial > 11) {
+		// A saved step is 1 or more: EnableObject saves the first.
+		if (check_Step_tutorial > 11) {
 			return;
 		}
 		GameObject[] controls = { btn_DaiGif, btn_CollectDailyGift, btn_CloseDailyGift, btn_Campaign, obj_Level_1, btn_Easy,
