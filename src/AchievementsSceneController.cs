@@ -15,6 +15,8 @@ public class AchievementsSceneController : MonoBehaviour {
 
         var list = DataManager.Instance.achievements.ToList ();
         list.Sort ((x, y) => {
+            // Groups in the same state are equal, so the comparer stays consistent.
+            if(x.weight == y.weight) return 0;
             if(x.currentAchievement.CanReward()) return 1;
             if(x.isDone) return -1;
             if(y.currentAchievement.CanReward()) return -1;

@@ -12,7 +12,8 @@ public class ProductDictionary : SerializableDictionaryBase<string, int>
 }
 
 public class AllItemShopController : MonoBehaviour {
-	private float screenWidth = (float)Screen.width / (float)Screen.height * 1280;
+	// Read when used: the engine gives no screen size to a component's constructor.
+	private float screenWidth { get { return (float)Screen.width / (float)Screen.height * 1280; } }
 	public GameItem[] tabButtons;
 	public ScrollRect scrollRect;
 	public RectTransform contentRect;

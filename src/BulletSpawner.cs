@@ -29,7 +29,7 @@ public class BulletSpawner : PooledObject {
 
     /// <summary>
     /// Hides the spawner first, then stops the loop and returns any bullets still parented under it
-    /// (lasers are parented here).
+    /// (lasers are parented here); the search includes them although the spawner is now inactive.
     /// </summary>
     public virtual void CeaseFire () {
         gameObject.SetActive (false);
@@ -38,7 +38,7 @@ public class BulletSpawner : PooledObject {
             StopCoroutine (bulletGenerateCoroutine);
             bulletGenerateCoroutine = null;
         }
-        var bullets = gameObject.GetComponentsInChildren<Bullet> ();
+        var bullets = gameObject.GetComponentsInChildren<Bullet> (true);
         foreach (var b in bullets)
         {
             b.ReturnToPool ();

@@ -32,7 +32,7 @@ public class CopyRotation : MonoBehaviour {
             skeletonAnimator.skeleton.UpdateWorldTransform();
             // Local rotation equals the target's z angle minus the parent's world rotation, so the
             // bone ends at the target's world angle.
-            targetBone.rotation = target.rotation.eulerAngles.z - targetBone.parent.WorldRotationY;
+            targetBone.rotation = target.rotation.eulerAngles.z - targetBone.parent.WorldRotationX;
             targetBone.UpdateWorldTransform();
         } else {
             transform.rotation = target.rotation;

@@ -82,8 +82,8 @@ public class FloatAround : MonoBehaviour {
     public int ResetSec()
     {
         timer = 0;
-        // Always returns 1, since the integer maximum is exclusive.
-        return UnityEngine.Random.Range(1, 2);
+        // Returns 1 or 2, since the integer maximum is exclusive.
+        return UnityEngine.Random.Range(1, 3);
     }
 
     public Vector3 ResetTarget()

@@ -42,6 +42,10 @@ public class GameAnalytics : Singleton<GameAnalytics> {
 		AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
  
 		int result = googleAPI.Call<int> ("isGooglePlayServicesAvailable", activity);
+		activity.Dispose();
+		jc.Dispose();
+		googleAPI.Dispose();
+		playServicesUtil.Dispose();
 		// A return of 0 means Google Play services are usable. Any other code blocks every
 		// Firebase event in this class.
 		return result == 0;

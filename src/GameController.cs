@@ -174,9 +174,12 @@ public class GameController : MonoBehaviour
 			if (currentMission.GetType() == typeof(TimeMission))
 			{
 				// Time missions cycle through the spawners without end, wrapping from the last
-				// back to 0; only CountDownTime ends the loop.
+				// back to 0; only CountDownTime ends the loop. Each new round waits the first
+				// spawner's delay, a frame at least, so the loop always yields.
 				i = (i >= spawners.Length - 1 ? 0 : i + 1);
 				enemyTotal += spawner.ActualEnemyTotal();
+				if (i == 0)
+					yield return new WaitForSeconds(spawners[0].delay);
 			}
 			else
 				++i;
@@ -229,9 +232,9 @@ public class GameController : MonoBehaviour
 		// Time missions end by the clock, so stopped spawners are not counted.
 		if (currentMission.GetType() == typeof(TimeMission)) return;
 		++spawnerCount;
-		// The mission finishes only when every entry in spawners has stopped. Null entries are
-		// never instantiated, so they never report a stop.
-		if (spawnerCount < spawners.Length) return;
+		// The mission finishes only when every spawner in spawners has stopped. Null entries are
+		// never instantiated, so they are not awaited.
+		if (spawnerCount < System.Array.FindAll(spawners, s => s.spawner != null).Length) return;
 		FinishGame(false);
 	}
 

@@ -48,8 +48,8 @@ public class IconGameController : MonoBehaviour
         else
         {
 
-            // Yielding a bool only waits one frame; it does not wait for lstIcon to fill.
-            yield return ZALDATO.ZALDATOData.lstIcon.Count > 0;
+            // Waits until the icon list has been loaded.
+            yield return new WaitUntil(() => ZALDATO.ZALDATOData.lstIcon.Count > 0);
 
             //Init Adids
             dp_.adIds = dp_.adIds != null ? dp_.adIds : new List<int>();
@@ -57,11 +57,11 @@ public class IconGameController : MonoBehaviour
             //Random for unique and min ad loaded
             System.Random rnd = new System.Random();
             // Shuffled distinct indexes, at most icons.Length of them. With 3 icons and 5 entries,
-            // three unique entries are picked; with fewer entries than icons, indexing below runs
-            // past the list.
+            // three unique entries are picked; with fewer entries than icons, only that many icons
+            // are filled.
             List<int> randomNumbers = Enumerable.Range(0, ZALDATO.ZALDATOData.lstIcon.Count).OrderBy(x => rnd.Next()).Take(icons.Length).ToList();
 
-            for (int i = 0; i < icons.Length; i++)
+            for (int i = 0; i < randomNumbers.Count; i++)
             {
                 icons[i].SetActive(true);
                 icons[i].GetComponent<ZALDATO.GameItem>().id = ZALDATO.ZALDATOData.lstIcon[randomNumbers[i]].id;

@@ -227,11 +227,11 @@ public class LevelPanel : MonoBehaviour
         }
 
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[planeIndex];
-        // activeInHierarchy also depends on the parents, so the shop and play buttons follow the
-        // lock state only while this panel's hierarchy is active.
+        // activeSelf, unlike activeInHierarchy, does not depend on the parents, so the shop and
+        // play buttons follow the lock state even while this panel is hidden.
         lockImage.SetActive(planeSpec.state != PlaneSpec.PlayerPlaneState.Available);
-        shopButton.gameObject.SetActive(lockImage.activeInHierarchy);
-        playButton.gameObject.SetActive(!lockImage.activeInHierarchy);
+        shopButton.gameObject.SetActive(lockImage.activeSelf);
+        playButton.gameObject.SetActive(!lockImage.activeSelf);
 
         nextPlaneButton.SetActive(planeIndex < SingletonScriptableObject<DataManager>.Instance.playerPlanes.Length - 1);
         prevPlaneButton.SetActive(planeIndex > 0);

@@ -40,6 +40,7 @@ public class MapSceneController : MonoBehaviour
     public UIController feedbackCanvas;
     public Text starTotal;
     private Button firstLevelButton;
+    private Button[] tutorialButtons;
 
     void Awake()
     {
@@ -352,12 +353,12 @@ public class MapSceneController : MonoBehaviour
         }
 
         // Steps back one level at a time until it finds an available level or reaches level 0. The
-        // unlock animation is dropped on the way back.
+        // unlock animation is dropped on the way back; it runs only between two normal markers.
         if (level != 0 && !Extension.isLevelAvailable(level, type))
         {
             DisplayPlaneThumb(level - 1, false, type);
         }
-        else if (unlock && level < levelPositions.Length - 1)
+        else if (unlock && type == LevelType.Normal && level > 0 && level < levelPositions.Length - 1)
         {
             var lastLevelPos = levelPositions[level - 1];
             var currentLevelPos = levelPositions[level];
@@ -386,9 +387,10 @@ public class MapSceneController : MonoBehaviour
         {
             yield return new WaitForSeconds(1);
         }
-        // Every button in the scene except the first level marker is disabled, and a CanvasGroup
-        // is preferred when there is one.
-        Button[] allButtons = FindObjectsOfType<Button>();
+        // Every interactable button in the scene except the first level marker is disabled, and a
+        // CanvasGroup is preferred when there is one. They are kept to be enabled again at the end.
+        Button[] allButtons = Array.FindAll(FindObjectsOfType<Button>(), b => b.interactable);
+        tutorialButtons = allButtons;
 
         foreach (Button btn in allButtons)
         {
@@ -418,7 +420,7 @@ public class MapSceneController : MonoBehaviour
     {
         // The listener removes itself so the tutorial ends only once.
         firstLevelButton.onClick.RemoveListener(OnEndTutorial);
-        Button[] allButtons = FindObjectsOfType<Button>();
+        Button[] allButtons = tutorialButtons;
 
         foreach (Button btn in allButtons)
         {

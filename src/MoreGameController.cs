@@ -46,8 +46,8 @@ public class MoreGameController : MonoBehaviour
          // Ensures the list exists before ids are appended.
          dp_.adIds = dp_.adIds ?? new List<int>();
         // Icons beyond the list length wrap around: with 3 list entries, icons 3 to 5 take indices
-        // 0 to 2 and icons 6 to 8 take indices 0 to 2 again. Only up to three passes are handled,
-        // and an empty list cannot be indexed.
+        // 0 to 2 and icons 6 to 8 take indices 0 to 2 again, and so on. An empty list cannot be
+        // indexed.
         for (int i = 0; i < icons.Length; i++)
         {
             if(i <= ZALDATOData.lstIcon.Count -1)
@@ -60,7 +60,7 @@ public class MoreGameController : MonoBehaviour
             }
             else
             {
-                icons[i].GetComponent<ZALDATO.GameItem>().indexIcon= i-ZALDATOData.lstIcon.Count - ZALDATOData.lstIcon.Count ;
+                icons[i].GetComponent<ZALDATO.GameItem>().indexIcon= i % ZALDATOData.lstIcon.Count ;
             }
             icons[i].SetActive(true);
             icons[i].GetComponent<ZALDATO.GameItem>().id = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].id;

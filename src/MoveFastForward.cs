@@ -21,10 +21,10 @@ public class MoveFastForward : MonoBehaviour {
 			currentLerpTime = speed;
 		}
 		
-		// Scaling by timeScale every step holds the ramp at zero while paused.
-		currentLerpTime *= Time.timeScale;
+		// Scaling by timeScale holds the ramp at zero while paused; the ramp time itself is kept.
+		float scaledLerpTime = currentLerpTime * Time.timeScale;
 		
-		float perc = currentLerpTime/speed;
+		float perc = scaledLerpTime/speed;
 		// Squaring eases the motion in: halfway through the ramp it moves a quarter of the full
 		// step.
 		perc *= perc;

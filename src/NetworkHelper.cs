@@ -99,5 +99,7 @@ public class NetworkHelper
                 requestOperation.success(request.downloadHandler.text);
             }
         }
+
+        request.Dispose();
     }
 }

@@ -35,8 +35,8 @@ public class OnlineGiftItem : MonoBehaviour
         // Player hasnt received gift yet
         if (index < PlayerPrefsManager.maxOnlineReward)
         {
-            // Player is receiving
-            getButton.interactable = true;
+            // Player is receiving, unless already received
+            getButton.interactable = PlayerPrefsManager.receivedOnlineReward[index] <= 0;
             // Player have received
             doneButton.gameObject.SetActive(PlayerPrefsManager.receivedOnlineReward[index] > 0);
         }

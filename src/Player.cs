@@ -53,8 +53,9 @@ public class Player : Airplane {
         healthPoint = maxHealthPoint;
         bulletDamage = level.attackPoint;
         bulletDamage *= 1 + PlayerPrefsManager.appliedPreItemAmmo;
-        // bulletCount selects the gun tier: count 1 is tier 0.
-        bulletCount = level.bulletCount + bulletUpgrade;
+        // bulletCount selects the gun tier: count 1 is tier 0. bulletUpgrade is the count a shot-down
+        // plane reported (0 for none), kept when above the level's own count.
+        bulletCount = Mathf.Max(level.bulletCount, bulletUpgrade);
     }
 
     public override void Fire (bool aPresent = false) {
@@ -92,6 +93,10 @@ public class Player : Airplane {
         SoundManager.instance.PlaySingle (DataManager.Instance.defaultSounds[SoundType.ItemCollected]);
 
         bulletCount ++;
+        if (onUpdateBulletCount != null)
+        {
+            onUpdateBulletCount(bulletCount);
+        }
         // During the super upgrade the count still grows but guns are not swapped; the new count
         // applies when the super ends.
         if (upgradeTime != 0) {
@@ -100,10 +105,6 @@ public class Player : Airplane {
         // acteive new bullet and deactive old one
         DeactiveAllGuns();
         ActiveCurrentGuns (bulletCount);
-        if (onUpdateBulletCount != null)
-        {
-            onUpdateBulletCount(bulletCount);
-        }
     }
 
     /// <summary>

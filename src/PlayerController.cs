@@ -113,7 +113,7 @@ public class PlayerController : MonoBehaviour {
         }
         int randomIndex = Random.Range(0,  SingletonScriptableObject<DataManager>.Instance.playerPlanes.Length);
         PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[randomIndex];
-        PlaneSpec data = PlayerPrefsManager.playerPlaneDataList[playerIndex];
+        PlaneSpec data = PlayerPrefsManager.playerPlaneDataList[randomIndex];
         Player plane = planeData.planePrefab.GetPooledInstance<Player>();
         plane.transform.position = transform.position;
         plane.transform.rotation = planeData.planePrefab.transform.rotation;
@@ -266,6 +266,7 @@ public class PlayerController : MonoBehaviour {
         player.onKilled -= OnPlayerDied;
         player.onUpdateHealthPoint -= OnPlayerUpdateHealthPoint;
         player.onCollectGold -= OnPlayerCollectGold;
+        player.onUpdateBulletCount -= OnPlayerUpdateBulletCount;
         player.CeaseFire();
         if (AI != null) {
             AI.CeaseFire();

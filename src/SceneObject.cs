@@ -9,6 +9,6 @@ public class SceneObject : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		Singleton<SceneStack>.Instance.RemoveScene ();
+		Singleton<SceneStack>.Instance.RemoveScene (this);
 	}
 }

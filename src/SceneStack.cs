@@ -15,8 +15,8 @@ public class SceneStack : Singleton<SceneStack> {
 		Singleton<GoogleAnalyticManager>.Instance.googleAnalytics.LogScreen (new AppViewHitBuilder ().SetScreenName (obj.sceneName));
 	}
 
-	public void RemoveScene() {
-		scenes.RemoveAt (scenes.Count - 1);
+	public void RemoveScene(SceneObject obj) {
+		scenes.Remove (obj);
 		if (scenes.Count > 0) {
 			SceneObject target = scenes [scenes.Count - 1];
 			Singleton<GoogleAnalyticManager>.Instance.googleAnalytics.LogScreen (new AppViewHitBuilder ().SetScreenName (target.sceneName));

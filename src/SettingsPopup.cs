@@ -24,14 +24,14 @@ public class SettingsPopup : MonoBehaviour
     {
         PlayerPrefsManager.disableMusic = !isSelected;
 
-        GameAnalytics.Instance.LogTapButton("Music " + (isSelected ? "OFF" : "ON") + " Button", "Settings Screen");
+        GameAnalytics.Instance.LogTapButton("Music " + (isSelected ? "ON" : "OFF") + " Button", "Settings Screen");
     }
 
     public void ToggleSound(bool isSelected)
     {
         PlayerPrefsManager.disableSound = !isSelected;
 
-        GameAnalytics.Instance.LogTapButton("Sound " + (isSelected ? "OFF" : "ON") + " Button", "Settings Screen");
+        GameAnalytics.Instance.LogTapButton("Sound " + (isSelected ? "ON" : "OFF") + " Button", "Settings Screen");
     }
 
     public void ShareFB()

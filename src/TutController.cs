@@ -183,7 +183,8 @@ public class TutController : MonoBehaviour {
 			btn_Easy.GetComponent<Canvas> ().sortingOrder = 17;
 			obj_PanelMission.GetComponent<Canvas> ().sortingOrder = 41;
 			// The pointer stays hidden for 1 s, then reappears on the support item. The step is
-			// already 7, so the support item responds during that second too.
+			// already 7, so the support item responds during that second too, and the pointer then
+			// reappears on the step reached.
 			obj_crr_obj_Tut_Eff.SetActive (false);
 			StartCoroutine (Delay_Finish_PanelMission ());
 			check_Step_tutorial = 7;
@@ -193,9 +194,11 @@ public class TutController : MonoBehaviour {
 	IEnumerator Delay_Finish_PanelMission(){
 		yield return new WaitForSeconds (1);
 		obj_PanelMission.GetComponent<Canvas> ().sortingOrder = 16;
-		obj_Item_Support.GetComponent<Canvas> ().sortingOrder = 41;
+		if (check_Step_tutorial == 7)
+			obj_Item_Support.GetComponent<Canvas> ().sortingOrder = 41;
 		obj_crr_obj_Tut_Eff.SetActive (true);
-		Set_Poss_obj_Tut_Eff (obj_Item_Support, 2, 1);
+		if (check_Step_tutorial == 7)
+			Set_Poss_obj_Tut_Eff (obj_Item_Support, 2, 1);
 	}
 
 	public void Btn_Item_Support(){

@@ -29,11 +29,11 @@ public class WWTimeOut : MonoBehaviour
             yield return null;
         }
 
-        // The request is disposed on a timeout or an error only.
+        // The request is disposed in every case; on a timeout or an error that is logged.
         if (failed || !string.IsNullOrEmpty(wwwTimeOUT.error))
         {
-            wwwTimeOUT.Dispose();
             Debug.LogError("Dispose");
         }
+        wwwTimeOUT.Dispose();
     }
 }

@@ -21,6 +21,8 @@ public class WinPopup : MonoBehaviour {
     public MyButton firstPassButton;
     public Button nextButton;
     int goldBonus = 0;
+    // Set while this popup's own rewarded ad is showing.
+    bool watchingAd;
     /// <summary>
     /// Each call credits gold and any first-pass gift, so call it once per win.
     /// </summary>
@@ -152,16 +154,21 @@ public class WinPopup : MonoBehaviour {
     }
 
     public void ViewAd() {
+        watchingAd = true;
         ZALDATOScripts.THIS.ShowVideoReward();
         // Disabled at once to block repeat requests; a load failure enables it again.
         x2GoldButton.interactable = false;
     }
 
     /// <summary>
-    /// Second half of the x2 reward. The normal button is disabled because the gold is already
-    /// granted.
+    /// Second half of the x2 reward, for this popup's own ad only. The normal button is disabled
+    /// because the gold is already granted.
     /// </summary>
     void OnFinishVideoReward() {
+        if (!watchingAd) {
+            return;
+        }
+        watchingAd = false;
         GameCurrency bonus = new GameCurrency(GameCurrencyType.Gold, goldBonus);
         PlayerPrefsManager.AddMoney(bonus, 1);
         Singleton<GameAnalytics>.Instance.LogFinishVideoReward();
@@ -179,6 +186,7 @@ public class WinPopup : MonoBehaviour {
         }
         InfoPopup infoPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
         infoPopup.Show(string.Empty, error, null, "GET");
+        watchingAd = false;
         x2GoldButton.interactable = true;
     }
 }

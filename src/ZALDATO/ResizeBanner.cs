@@ -34,14 +34,13 @@ namespace ZALDATO
             else if (height <= 50)
                 tmpHeight = 50;
             GetComponent<RectTransform>().sizeDelta = new Vector2(tmpWith, tmpHeight);
-            // Centers the banner against the top or bottom screen edge using the height before
-            // clamping, so a clamped banner may sit off the edge.
+            // Centers the banner against the top or bottom screen edge using the clamped height.
             if (!ZALDATOData.isShowBannerBottom)
             {
-                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, Screen.height - (height / 2), GetComponent<RectTransform>().position.z);
+                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, Screen.height - (tmpHeight / 2), GetComponent<RectTransform>().position.z);
             }
             else
-                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, (height / 2), GetComponent<RectTransform>().position.z);
+                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, (tmpHeight / 2), GetComponent<RectTransform>().position.z);
         }
     }
 }

@@ -14,7 +14,8 @@ namespace Spine
         // Kept by UpdateWorldTransform (skeleton space; scale and shear are not modelled).
         public float worldX, worldY, worldRotation;
 
-        public float WorldRotationY => worldRotation;
+        // The world angle of the bone's x axis.
+        public float WorldRotationX => worldRotation;
 
         public void UpdateWorldTransform()
         {

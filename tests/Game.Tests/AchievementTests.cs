@@ -43,6 +43,14 @@ public class AchievementTests : GameTest
 		Assert.Equal(new[] { "COLLECTEDGOLD 1000", "MAXUPGRADE 1" }, Titles.Skip(3).OrderBy(t => t));
 		Assert.True(Rows.Skip(3).All(r => r.doneButton.activeSelf && !r.slider.gameObject.activeSelf));
 		Assert.False(Rows[0].doneButton.activeSelf);
+		// A list as long as a full game's (the chains four times over) sorts the same way.
+		var chains = DataManager.Instance.achievements;
+		DataManager.Instance.achievements = Enumerable.Repeat(chains, 4).SelectMany(c => c).ToArray();
+		PlayerPrefsManager.SetIntValue(AchievementCounter.KilledTotal.ToString(), 12);
+		Host.Tap("Achievements/CloseButton");
+		Host.Tap("AchievementsButton");
+		Assert.Equal(Enumerable.Repeat("KILLEDTOTAL 10", 4), Titles.Take(4));
+		Assert.Equal(8, Rows.Skip(12).Count(r => r.doneButton.activeSelf));
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -99,6 +99,19 @@ public class BattleTests : BattleTest
 		Assert.Empty(Object.FindObjectsOfType<EnemySpawner>());
 	}
 
+	// An empty wave slot is skipped: the stage still ends once the other waves are gone.
+	[Fact]
+	public void EmptyWaveSlotIsNotAwaited()
+	{
+		var gc = Battle(fire: false, saved: () =>
+		{
+			var stage = DataManager.Instance.gameLevels[0];
+			stage.spawners = stage.spawners.Append(new OrderedEnemySpawner()).ToArray();
+		});
+		Assert.True(Ends("Lose"));
+		Assert.Equal(7, gc.enemyTotal);
+	}
+
 	// Stage 2 (hold 15 s): gunships rest at their waypoint and fire, turrets ride the scrolling ground, the waves loop till the clock ends the stage.
 	[Fact]
 	public void TimeMissionLoopsRestingAndGroundWavesUntilTheClockEnds()
@@ -121,6 +134,22 @@ public class BattleTests : BattleTest
 		Assert.InRange(Time.time - start, 14.9f, 15.2f);
 		Assert.True(gc.enemyTotal > 4);
 		Assert.True(Ends("Win"));
+	}
+
+	// A time mission of a single wave sends it again after its delay.
+	[Fact]
+	public void TimeMissionOfOneWaveRepeatsItAfterItsDelay()
+	{
+		var gc = Battle(1, fire: false, saved: () =>
+		{
+			var stage = DataManager.Instance.gameLevels[1];
+			stage.spawners = new[] { new OrderedEnemySpawner { spawner = stage.spawners[0].spawner, delay = 4 } };
+		});
+		Assert.Equal(2, gc.enemyTotal);
+		Engine.Run(3.8f);
+		Assert.Equal(2, gc.enemyTotal);
+		Engine.Run(0.4f);
+		Assert.Equal(4, gc.enemyTotal);
 	}
 
 	[Fact]
@@ -201,6 +230,11 @@ public class BattleTests : BattleTest
 		Assert.Equal(1, Tier());
 		PickUp<UpgradeSuper>();
 		Assert.Equal(3, Tier());
+		// The next rescued plane keeps the gun pick-up, once.
+		Die();
+		Assert.True(Host.Tap("WatchAdButton"));
+		Assert.True(Engine.RunUntil(() => Tier() >= 0, 5));
+		Assert.Equal(1, Tier());
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -150,6 +150,8 @@ public class DailyTests : ClockTest
 		Assert.Equal(1850, Gold);
 		Assert.False(Shown("OnlineGiftButton/indicatorObject"));
 		Assert.True(Rows<OnlineGiftItem>("OnlineGift")[0].doneButton.activeSelf);
+		Assert.False(Host.Tap("OnlineGift/Items/OnlineGiftItem(Clone)/GetButton"));
+		Assert.Equal(1850, Gold);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -73,6 +73,11 @@ public class LevelPanelTests : GameTest
 		Host.Tap("Level/NextPlane");
 		Assert.Equal("1000", p.planeHPText.text);
 		Assert.True(p.lockImage.activeSelf && p.shopButton.gameObject.activeSelf && !p.playButton.gameObject.activeSelf);
+		// Drawn while hidden, the locked plane still offers the shop alone.
+		p.gameObject.SetActive(false);
+		p.ViewPlane();
+		Assert.True(p.shopButton.gameObject.activeSelf && !p.playButton.gameObject.activeSelf);
+		p.gameObject.SetActive(true);
 		Assert.False(p.nextPlaneButton.activeSelf);
 		Assert.True(Host.Tap("Level/ShopButton"));
 		Assert.Equal(2, PlayerPrefsManager.viewedPlane);

@@ -76,6 +76,12 @@ public class MapTests : GameTest
 		Steps.Restart(); // back on the map after the special stage
 		Host.Tap("CampaignButton");
 		Assert.True(ThumbAt("Special1"));
+		// A new unlock still pending then leaves it there too.
+		PlayerPrefsManager.unlockNewLevel = true;
+		Host.Tap("Map/CloseButton");
+		Host.Tap("CampaignButton", 1.5f);
+		Assert.True(ThumbAt("Special1"));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

@@ -126,6 +126,13 @@ public class MoverTests : GameTest
 		gun.gameObject.SetActive(true);
 		Engine.Run(1);
 		Assert.InRange(Object.FindObjectsOfType<Bullet>().Length, 3, 5);
+		// Lightning with no plane in sight strikes nothing.
+		var bolt = Make<LightningBulletSpawner>(0, -2);
+		bolt.bulletPrefab = Engine.Prefab("Bolt").AddComponent<Bullet>();
+		bolt.Fire();
+		Engine.Run(1);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Bullet>(), b => b.name == "Bolt(Clone)");
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

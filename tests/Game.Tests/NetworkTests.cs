@@ -51,6 +51,13 @@ public class NetworkTests : GameTest
 		Assert.Equal(new[] { 11, 12, 11, 12, 11 }, icons.Select(i => i.GetComponent<Icon>().id));
 		Assert.Equal("app12", icons[1].GetComponent<Icon>().uri);
 		Assert.Equal("/impression com.example.spaceshooter local-device {\"adIds\":[11,12,11,12,11]}", seen.Single());
+		// More than three icons an entry go on wrapping.
+		var one = Ui.Panel<MoreGameController>("OneGame");
+		ZALDATOData.lstIcon.RemoveAt(1);
+		var four = one.icons = Icons(one.transform, 4);
+		one.gameObject.SetActive(true);
+		Assert.True(Engine.RunUntil(() => seen.Count > 1, 5));
+		Assert.Equal(new[] { 11, 11, 11, 11 }, four.Select(i => i.GetComponent<Icon>().id));
 	}
 
 	[Fact]

@@ -26,6 +26,9 @@ public class ResultTests : BattleTest
 		Assert.Equal(1750 + 100 + gold, Gold);
 		Assert.True(!On("Star1") && On("Star2") && !On("Star3"));
 		Assert.Equal(1, PlayerPrefsManager.playerMaxLevel);
+		ZALDATO.ZALDATOScripts.THIS.ShowVideoReward(); // another screen's ad pays nothing here
+		Engine.Run(0.5f);
+		Assert.Equal(1750 + 100 + gold, Gold);
 		Assert.True(Host.Tap("X2GoldButton"));
 		Assert.Equal(1750 + 100 + 2 * gold, Gold);
 		Assert.False(Host.Find("Win/GoldButton").GetComponent<Button>().interactable);
@@ -136,6 +139,8 @@ public class ResultTests : BattleTest
 		// The revived plane is the pooled one: its death is heard once (the finished game let go of it).
 		var killed = (Delegate)typeof(Airplane).GetField("onKilled", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Plane);
 		Assert.Single(killed.GetInvocationList());
+		var counted = (Delegate)typeof(Player).GetField("onUpdateBulletCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Plane);
+		Assert.Single(counted.GetInvocationList());
 		Die();
 		Assert.True(Host.Tap("WatchAdButton"));
 		Assert.False(Gc.gameEnded);
