@@ -389,10 +389,9 @@ public class MapSceneController : MonoBehaviour
         }
         // Every interactable button in the scene except the first level marker is disabled, and a
         // CanvasGroup is preferred when there is one. They are kept to be enabled again at the end.
-        Button[] allButtons = Array.FindAll(FindObjectsOfType<Button>(), b => b.interactable);
-        tutorialButtons = allButtons;
+        tutorialButtons = Array.FindAll(FindObjectsOfType<Button>(), b => b.interactable);
 
-        foreach (Button btn in allButtons)
+        foreach (Button btn in tutorialButtons)
         {
             if (btn.GetInstanceID() == firstLevelButton.GetInstanceID())
             {
@@ -420,9 +419,7 @@ public class MapSceneController : MonoBehaviour
     {
         // The listener removes itself so the tutorial ends only once.
         firstLevelButton.onClick.RemoveListener(OnEndTutorial);
-        Button[] allButtons = tutorialButtons;
-
-        foreach (Button btn in allButtons)
+        foreach (Button btn in tutorialButtons)
         {
             CanvasGroup canvasGroup = btn.GetComponent<CanvasGroup>();
             if (canvasGroup != null)

@@ -51,7 +51,7 @@ public class NetworkTests : GameTest
 		Assert.Equal(new[] { 11, 12, 11, 12, 11 }, icons.Select(i => i.GetComponent<Icon>().id));
 		Assert.Equal("app12", icons[1].GetComponent<Icon>().uri);
 		Assert.Equal("/impression com.example.spaceshooter local-device {\"adIds\":[11,12,11,12,11]}", seen.Single());
-		// More than three icons an entry go on wrapping.
+		// Past the third pass the icons still wrap: one entry fills four icons.
 		var one = Ui.Panel<MoreGameController>("OneGame");
 		ZALDATOData.lstIcon.RemoveAt(1);
 		var four = one.icons = Icons(one.transform, 4);
