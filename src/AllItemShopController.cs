@@ -24,7 +24,7 @@ public class AllItemShopController : MonoBehaviour {
 
 	int currentIndex = 0;
 
-	[EnumActionAttribute(typeof(AllItemTab))]
+	[EnumAction(typeof(AllItemTab))]
 	public void UpdateTabButton(int index) {
 		tabButtons [currentIndex].isSelected = false;
 		tabButtons [currentIndex].transform.SetSiblingIndex (3 - currentIndex);
@@ -33,7 +33,7 @@ public class AllItemShopController : MonoBehaviour {
 		tabButtons [currentIndex].transform.SetAsLastSibling ();
 	}
 
-	[EnumActionAttribute(typeof(AllItemTab))]
+	[EnumAction(typeof(AllItemTab))]
 	public void SelectTab(int index) {
 		UpdateTabButton (index);
 		SnapToTab (index);
@@ -157,8 +157,8 @@ public class AllItemShopController : MonoBehaviour {
 		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
-	public void BuyFail(Product Product, PurchaseFailureReason fail) {
-		if (fail == UnityEngine.Purchasing.PurchaseFailureReason.DuplicateTransaction) {
+	public void BuyFail(Product product, PurchaseFailureReason fail) {
+		if (fail == PurchaseFailureReason.DuplicateTransaction) {
 			InfoPopup infoPopup = Instantiate (DataManager.Instance.infoPopupPrefab);
 			infoPopup.Show (string.Empty, "You have purchased this product or this one is not available.",
 				null, "GET");

@@ -12,7 +12,7 @@ public class BossSpawner : EnemySpawner {
         if (tweenPath) {
             // Spawning 
             Vector3 posOffset = index < positionOffsets.Length ? positionOffsets [index] : Vector3.zero;
-            Vector3[] posArr = (Vector3[])tweenPath.wps.ToArray().Clone();
+            Vector3[] posArr = tweenPath.wps.ToArray();
             pathFlip = TweenPathFlip.None;
             TweenPathWithOffset(posOffset, posArr);
 
@@ -20,10 +20,10 @@ public class BossSpawner : EnemySpawner {
             plane.transform.position = this.transform.position;
             plane.airplaneType = AirplaneType.Boss;
             int level = PlayerPrefsManager.selectedLevel;
-            int level2 = PlayerPrefsManager.selectedLevelDifficulty * 5;
+            int difficultyLevels = PlayerPrefsManager.selectedLevelDifficulty * 5;
             // Health grows geometrically, and each difficulty step counts as five levels. With
             // delta 0.1, level 3 and difficulty 1 the exponent is 8, about 2.14 times base health.
-            plane.maxHealthPoint = enemyPrefab.maxHealthPoint * Mathf.Pow((1 + plane.healthPointDelta), level + level2);
+            plane.maxHealthPoint = enemyPrefab.maxHealthPoint * Mathf.Pow((1 + plane.healthPointDelta), level + difficultyLevels);
             plane.healthPoint = plane.maxHealthPoint;
 
             if (hasBigReward) {
@@ -85,7 +85,7 @@ public class BossSpawner : EnemySpawner {
     {
             // Same offset as the fly-in, so the path begins at the point the boss just reached.
             Vector3 posOffset = index < positionOffsets.Length ? positionOffsets [index] : Vector3.zero;
-            Vector3[] posArr = (Vector3[])tweenPath.wps.ToArray().Clone();
+            Vector3[] posArr = tweenPath.wps.ToArray();
             TweenPathWithOffset(posOffset, posArr);
             return plane.transform.DOPath(posArr, tweenPath.duration, tweenPath.pathType, PathMode.TopDown2D, tweenPath.pathResolution)
                 .SetSpeedBased(tweenPath.isSpeedBased)

@@ -196,8 +196,8 @@ public class BulletSpawner : PooledObject {
     /// 5 and -5 degrees.
     /// </summary>
     private Vector3 BulletRotationAtIndex (int index) {
-        float isOdd = bulletLevel % 2 == 1 ? 0 : bulletDeltaEuler / 2;
-        var rotation = new Vector3 (0, 0, Mathf.CeilToInt (index / 2f) * bulletDeltaEuler * Mathf.Pow (-1, index) + isOdd);
+        float evenCountOffset = bulletLevel % 2 == 1 ? 0 : bulletDeltaEuler / 2;
+        var rotation = new Vector3 (0, 0, Mathf.CeilToInt (index / 2f) * bulletDeltaEuler * Mathf.Pow (-1, index) + evenCountOffset);
         return rotation + bulletPosition.rotation.eulerAngles;
     }
 

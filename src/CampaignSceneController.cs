@@ -237,12 +237,12 @@ public class CampaignSceneController : MainPlaySceneController {
         yield return new WaitForSecondsRealtime(sec);
         gameController.playerController.OnGameFinish();
         if (!canRevive) {
-            loseText.gameObject.SetActive(true);
+            loseText.SetActive(true);
             // ads -> reset game
             yield return new WaitForSecondsRealtime(sec);
             Time.timeScale = 0;
             gameController.playerController.HidePlayer(()=> {
-                loseText.gameObject.SetActive(false);
+                loseText.SetActive(false);
                 ShowIntersialAd();
             });
         } else {

@@ -113,7 +113,7 @@ public class EnemySpawner : MonoBehaviour {
         TweenerCore<Vector3, Path, PathOptions> tween;
         Vector3 offset = index < positionOffsets.Length ? positionOffsets[index] : Vector3.zero;
         // Waypoints are copied so the offset and flip never alter the shared path.
-        Vector3[] drawPoints = (Vector3[])tweenPath.wps.ToArray().Clone();
+        Vector3[] drawPoints = tweenPath.wps.ToArray();
         if (drawPoints.Length <= 0) {
             // With no waypoints the enemy is pooled at once and never spawns visibly.
             OnCompleteTween(plane, index);
@@ -174,11 +174,11 @@ public class EnemySpawner : MonoBehaviour {
         }
 
         for (int i = 0; i < drawPoints.Length; i++) {
-            Vector3 _path = drawPoints[i];
-            _path += offset;
+            Vector3 point = drawPoints[i];
+            point += offset;
             // The offset is applied before the flip, so offsets are mirrored too.
-            _path = Vector3.Scale(_path, flipScale);
-            drawPoints[i] = _path;
+            point = Vector3.Scale(point, flipScale);
+            drawPoints[i] = point;
         }
     }
 
@@ -191,16 +191,16 @@ public class EnemySpawner : MonoBehaviour {
         plane.onDied -= OnEnemyDied;
         plane.onKilled -= OnEnemyKilled;
         enemyCount++;
-        int current = ActualEnemyTotal();
+        int awaitedDeaths = ActualEnemyTotal();
         // enemy reborn
         if (plane.GetType() == typeof(Boss)) {
             Boss boss = plane as Boss;
             if (boss.skill != null && boss.skill.GetType() == typeof(AirplaneSkillMitosis)) {
                 // A mitosis boss splits, so twice as many deaths are awaited.
-                current *= 2;
+                awaitedDeaths *= 2;
             }
         }
-        if (enemyCount >= current) {
+        if (enemyCount >= awaitedDeaths) {
             OnSpawnerStop();
             Destroy(gameObject);
         }

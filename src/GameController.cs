@@ -67,13 +67,13 @@ public class GameController : MonoBehaviour
 	{
 		// Uses the camera's distance along z as the depth for viewport projection, so the corners
 		// land on the z = 0 play plane.
-		var orthographicSize = Mathf.Abs(Camera.main.gameObject.transform.position.z);
+		var cameraDistance = Mathf.Abs(Camera.main.gameObject.transform.position.z);
 
 		// Get lower left and upper right corners and transform them to world
-		bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, orthographicSize)) + Vector3.one * 0.5f;
+		bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, cameraDistance)) + Vector3.one * 0.5f;
 		// Both corners are pulled half a unit inward so power-ups clamped to them stay fully on
 		// screen.
-		topRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, orthographicSize)) - Vector3.one * 0.5f;
+		topRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, cameraDistance)) - Vector3.one * 0.5f;
 	}
 	int _combo;
 	public int combo
@@ -126,13 +126,13 @@ public class GameController : MonoBehaviour
 				enemyTotal += orderedSpawner.spawner.ActualEnemyTotal();
 			}
 			if(currentMission.GetType() == typeof(TargetMission)){
-				var enemy = ((TargetMission)currentMission).targetSpawner;
-				var countEnemy = enemy.ActualEnemyTotal();
-				if(enemy.enemyPrefab.GetType() == typeof(Boss)){
-					var bossSpawner = enemy.enemyPrefab as Boss;
+				var targetSpawner = ((TargetMission)currentMission).targetSpawner;
+				var countEnemy = targetSpawner.ActualEnemyTotal();
+				if(targetSpawner.enemyPrefab.GetType() == typeof(Boss)){
+					var bossPrefab = targetSpawner.enemyPrefab as Boss;
 					// A boss with the mitosis skill splits, so each boss counts as two kills
 					// toward the total.
-					if(bossSpawner.skill != null && bossSpawner.skill.GetType() == typeof(AirplaneSkillMitosis)){
+					if(bossPrefab.skill != null && bossPrefab.skill.GetType() == typeof(AirplaneSkillMitosis)){
 						countEnemy *=2;
 					}
 				}
@@ -166,7 +166,7 @@ public class GameController : MonoBehaviour
 				--count;
 			}
 
-			EnemySpawner spawner = Instantiate(orderedSpawner.spawner) as EnemySpawner;
+			EnemySpawner spawner = Instantiate(orderedSpawner.spawner);
 			spawner.onStop += OnSpawnerStop;
 			spawner.onEnemyKilled += OnEnemyKilled;
 			spawner.Spawn(levelEnemy);
@@ -220,7 +220,7 @@ public class GameController : MonoBehaviour
 		// Reached only through FinishGame, which calls this just for a TargetMission, so the cast
 		// holds.
 		TargetMission targetMission = (TargetMission)currentMission;
-		EnemySpawner spawner = Instantiate(targetMission.targetSpawner) as EnemySpawner;
+		EnemySpawner spawner = Instantiate(targetMission.targetSpawner);
 		spawner.onStop += OnBossDied;
 		spawner.onEnemyKilled += OnEnemyKilled;
 		spawner.Spawn(levelEnemy);

@@ -38,9 +38,9 @@ public class GoldBuff : PowerUp {
     {
         if (target != null)
         {
-            var lefrPosRange = (transform.position - target.transform.position).sqrMagnitude; 
+            var sqrDistance = (transform.position - target.transform.position).sqrMagnitude; 
             // Within about 0.55 units (squared 0.3) the coin counts as arrived.
-            if (lefrPosRange <= 0.3f)
+            if (sqrDistance <= 0.3f)
             {
                 speed = 5f;
                 target = null;

@@ -8,7 +8,7 @@ public class GroundEnemySpawner : EnemySpawner
 	{
 		// When the base returns a plane, it is parented under a new scrolling ground piece so the
 		// two move together; world position is kept.
-		Airplane plane = base.InitPlaneAtIndex(index, hasBigReward) as Airplane;
+		Airplane plane = base.InitPlaneAtIndex(index, hasBigReward);
 		if (plane)
 		{
 			ParallelGround ground = groundPrefab.GetPooledInstance<ParallelGround>();

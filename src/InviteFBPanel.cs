@@ -47,7 +47,7 @@ public class InviteFBPanel : MonoBehaviour
         {
             // Set before the bounds check, so icons beyond the configured gifts still show their
             // collected state.
-            rewardItems[i].isSelected = (PlayerPrefsManager.receivedInviteReward > i) ? true : false;
+            rewardItems[i].isSelected = PlayerPrefsManager.receivedInviteReward > i;
 
             // if there is no reward gift
             if (i >= SingletonScriptableObject<DataManager>.Instance.inviteGifts.Length)
@@ -102,7 +102,7 @@ public class InviteFBPanel : MonoBehaviour
     public bool CanCollect()
     {
         // True while fewer tiers have been collected than invites have reached.
-        return (PlayerPrefsManager.receivedInviteReward < maxReward ? true : false);
+        return PlayerPrefsManager.receivedInviteReward < maxReward;
     }
     #endregion
 

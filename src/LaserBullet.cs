@@ -23,7 +23,7 @@ public class LaserBullet : Bullet {
     public LayerMask castMask = ~4;
 
     private float lastTime = 0f;
-    private bool warning = false;
+    private bool firing = false;
     private Vector3 hitpoint;
 
     /// <summary>
@@ -53,9 +53,9 @@ public class LaserBullet : Bullet {
         }
         edgeCollider2D.enabled = true;
         lineRenderer.widthMultiplier = width;
-        warning = true;
+        firing = true;
         yield return new WaitForSeconds (sec);
-        warning = false;
+        firing = false;
         // Clearing bulletPosition halts Update, which skips all beam work while it is null.
         bulletPosition = null;
         ReturnToPool ();
@@ -100,7 +100,7 @@ public class LaserBullet : Bullet {
         if (head != null)
         {
             head.localPosition = relSourcePosition;
-            head.gameObject.SetActive(warning);
+            head.gameObject.SetActive(firing);
         }
         if (body != null)
         {
@@ -109,7 +109,7 @@ public class LaserBullet : Bullet {
         if (tail != null)
         {
            tail.localPosition = relEndPosition;
-           tail.gameObject.SetActive(warning);
+           tail.gameObject.SetActive(firing);
         }
         hitpoint = relEndPosition;
     }

@@ -208,7 +208,7 @@ public class LevelPanel : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        Airplane plane = Instantiate((Airplane)SingletonScriptableObject<DataManager>.Instance.playerPlanes[planeIndex].planePrefab);
+        Airplane plane = Instantiate(SingletonScriptableObject<DataManager>.Instance.playerPlanes[planeIndex].planePrefab);
         MeshRenderer renderer = plane.GetComponentInChildren<MeshRenderer>();
         if (renderer != null)
         {

@@ -50,14 +50,14 @@ public class LightningBullet : Bullet {
     /// Moves this object to the hit height under the head and rebuilds the collider from head to
     /// there.
     /// </summary>
-    private void UpdatePosition (Vector3 relEndPosition) {
+    private void UpdatePosition (Vector3 hitPosition) {
 
-        var localPos =  new Vector3(head.position.x, relEndPosition.y, 0);
-        transform.position = localPos;
+        var endWorldPosition =  new Vector3(head.position.x, hitPosition.y, 0);
+        transform.position = endWorldPosition;
 
         List<Vector2> points = new List<Vector2> ();
         Vector3 relSourcePosition = (Vector2) transform.InverseTransformPoint (head.position);
-        Vector3 relEndPositionLocal = (Vector2) transform.InverseTransformPoint (localPos);
+        Vector3 relEndPositionLocal = (Vector2) transform.InverseTransformPoint (endWorldPosition);
         points.Add (relSourcePosition);
         points.Add (relEndPositionLocal);
 
@@ -70,7 +70,7 @@ public class LightningBullet : Bullet {
 
         // Requires target to be set; only the z and w parts of the look rotation are kept, turning
         // the head in the 2D plane.
-        var targetRotation = Quaternion.LookRotation(base.transform.position - target.transform.position, Vector3.forward);
+        var targetRotation = Quaternion.LookRotation(transform.position - target.transform.position, Vector3.forward);
         targetRotation.x = 0;
         targetRotation.y = 0;
         head.rotation = targetRotation;

@@ -161,8 +161,7 @@ public class MainPlaySceneController : SceneController, IGameController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                // Tab indices: 0 gold, 1 diamond, 2 energy.
-                allItemShopController.SelectTab(0);
+                allItemShopController.SelectTab((int)AllItemTab.Gold);
                 break;
             case QuickViewScreen.DiamondShop:
                 if (animated)
@@ -174,7 +173,7 @@ public class MainPlaySceneController : SceneController, IGameController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(1);
+                allItemShopController.SelectTab((int)AllItemTab.Diamond);
                 break;
             case QuickViewScreen.EnergyShop:
                 if (animated)
@@ -186,7 +185,7 @@ public class MainPlaySceneController : SceneController, IGameController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(2);
+                allItemShopController.SelectTab((int)AllItemTab.Energy);
                 break;
             default:
                 base.QuickGoToScreen(screen, animated);

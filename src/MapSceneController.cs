@@ -187,11 +187,11 @@ public class MapSceneController : MonoBehaviour
         {
             // This Color constructor takes 0-1 values, so 210 and 255 are clamped to full green
             // and blue.
-            line.color = new Color(0, 210, 255); ;
+            line.color = new Color(0, 210, 255);
         }
         else
         {
-            line.color = new Color(0.3f, 0.3f, 0.3f); ;
+            line.color = new Color(0.3f, 0.3f, 0.3f);
         }
     }
 

@@ -80,7 +80,7 @@ public class MenuSceneController : SceneController
                 }
                 // Gold, diamond and energy all share one shop canvas and differ only by tab index
                 // 0, 1 or 2.
-                allItemShopController.SelectTab(0);
+                allItemShopController.SelectTab((int)AllItemTab.Gold);
                 break;
             case QuickViewScreen.DiamondShop:
                 if (animated)
@@ -92,7 +92,7 @@ public class MenuSceneController : SceneController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(1);
+                allItemShopController.SelectTab((int)AllItemTab.Diamond);
                 break;
             case QuickViewScreen.EnergyShop:
                 if (animated)
@@ -104,7 +104,7 @@ public class MenuSceneController : SceneController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(2);
+                allItemShopController.SelectTab((int)AllItemTab.Energy);
                 break;
             case QuickViewScreen.Rank:
                 if (animated)
@@ -217,7 +217,7 @@ public class MenuSceneController : SceneController
         GameAnalytics.Instance.LogPurchase(product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
     }
 
-    public void BuyFail(Product Product, PurchaseFailureReason fail)
+    public void BuyFail(Product product, PurchaseFailureReason fail)
     {
         // Only duplicate transactions get a popup. Other failures are ignored.
         if (fail == PurchaseFailureReason.DuplicateTransaction)

@@ -41,7 +41,7 @@ public class MeteoriteSpawner : MonoBehaviour
 			meteorite.maxHealthPoint = meteorites[randomIndex].maxHealthPoint * Mathf.Pow(1f + meteorite.healthPointDelta, level + diff);
 
 			// An int range with its top value excluded, so the scale is 1 or 2.
-			float size = 1*UnityEngine.Random.Range(1, 3);
+			float size = UnityEngine.Random.Range(1, 3);
 			meteorite.transform.localScale = new Vector3(size, size, size);
 
 			float deltaTime = UnityEngine.Random.Range(minDeltaTime, maxDeltaTime);
@@ -53,7 +53,7 @@ public class MeteoriteSpawner : MonoBehaviour
 			positionOffset += new Vector3(0, yOffset, 0);
 
 			// A fresh array is used because SetupMeteorite shifts the points in place.
-			Vector3[] path = (Vector3[])tweenPath.wps.ToArray().Clone();
+			Vector3[] path = tweenPath.wps.ToArray();
 
 			SetupMeteorite(meteorite, path, positionOffset	);
 

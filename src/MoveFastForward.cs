@@ -9,10 +9,10 @@ public class MoveFastForward : MonoBehaviour {
     public float speed = 3;
 
 	float currentLerpTime;
-	float initSpeed = 0.1f;
+	float initialLerpTime = 0.1f;
 
 	void OnEnable() {
-		currentLerpTime = initSpeed;
+		currentLerpTime = initialLerpTime;
 	}
 
 	protected void FixedUpdate() {

@@ -31,7 +31,7 @@ public class OnlineGiftItem : MonoBehaviour
         rewardButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[gift.reward.type];
 
         // index < maxOnlineReward is derterminted like this: gift 1 receive when onlineReward = 0, this is incitation for player
-        getButton.interactable = (index >= PlayerPrefsManager.maxOnlineReward) ? false : true;
+        getButton.interactable = index < PlayerPrefsManager.maxOnlineReward;
         // Player hasnt received gift yet
         if (index < PlayerPrefsManager.maxOnlineReward)
         {

@@ -82,10 +82,10 @@ public class Player : Airplane {
 
     public void BuffHealth () {
         SoundManager.instance.PlaySingle (DataManager.Instance.defaultSounds[SoundType.ItemCollected]);
-        var healthAmount = Random.Range (20, 35);
+        var healPercent = Random.Range (20, 35);
         // Heals 20-34% of max health; nothing here caps it at maxHealthPoint.
-        var healthPoint = maxHealthPoint * healthAmount / 100;
-        this.healthPoint += healthPoint;
+        var healAmount = maxHealthPoint * healPercent / 100;
+        healthPoint += healAmount;
         healthBuffEff.SetActive (true);
     }
 

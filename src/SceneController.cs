@@ -53,7 +53,7 @@ public class SceneController : MonoBehaviour {
 		SceneManager.UnloadSceneAsync (SceneManager.GetActiveScene ());
 	}
 
-	[EnumActionAttribute(typeof(QuickViewScreen))]
+	[EnumAction(typeof(QuickViewScreen))]
 	public virtual void QuickGoToScreen(int screen) {
 		QuickGoToScreen ((QuickViewScreen) screen);
 	}

@@ -21,7 +21,7 @@ public class ScrollRectEnsureVisible : MonoBehaviour {
         if (scrollTransform.IsNull())
             scrollTransform = GetComponent<RectTransform>();
 
-        float x = (-(Vector2)(scrollTransform.InverseTransformPoint(obj.position))).x;
+        float x = -scrollTransform.InverseTransformPoint(obj.position).x;
         x += scroll.content.anchoredPosition.x;
         x = Mathf.Min(0, x);
         x = Mathf.Max(-scroll.content.sizeDelta.x + 720, x);

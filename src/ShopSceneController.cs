@@ -260,9 +260,9 @@ public class ShopSceneController : MonoBehaviour
 
 
         // Display button
-        PlaneLevel price = planeData.levels[0];
-        buyButton.mainText.text = price.price.value.ToShortNumberString();
-        buyButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[price.price.type];
+        PlaneLevel baseLevel = planeData.levels[0];
+        buyButton.mainText.text = baseLevel.price.value.ToShortNumberString();
+        buyButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[baseLevel.price.type];
         // Display upgrade button
         if (viewLevel < planeData.levels.Length - 1)
         {

@@ -36,7 +36,7 @@ public class SplashSceneController : SceneController
             else
             {
                 JSONNode updateMsg = JSON.Parse(updateGame.updateMessage);
-                updateGame.updateMessage = (string)updateMsg["en"];
+                updateGame.updateMessage = updateMsg["en"];
             }
             InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
             popup.Show("New version", updateGame.updateMessage, delegate ()

@@ -85,7 +85,7 @@ public class TutController : MonoBehaviour {
 		// shows above the shadow. Each step lowers the previous control again.
 		obj_shadowPanel.GetComponent<Canvas> ().sortingOrder = 40;
 		btn_DaiGif.GetComponent<Canvas> ().sortingOrder = 41;
-		obj_crr_obj_Tut_Eff = (GameObject)Instantiate (obj_Tut_Eff);
+		obj_crr_obj_Tut_Eff = Instantiate (obj_Tut_Eff);
 		Set_Poss_obj_Tut_Eff (btn_DaiGif,2,1);
 
 	}
@@ -271,7 +271,7 @@ public class TutController : MonoBehaviour {
 		obj_shadowPanel.SetActive (true);
 		obj_shadowPanel.GetComponent<Canvas> ().sortingOrder = 40;
 		control.GetComponent<Canvas> ().sortingOrder = 41;
-		obj_crr_obj_Tut_Eff = (GameObject)Instantiate (obj_Tut_Eff);
+		obj_crr_obj_Tut_Eff = Instantiate (obj_Tut_Eff);
 		// The close and easy buttons take the pointer's other child, as their steps show it.
 		bool other = check_Step_tutorial == 3 || check_Step_tutorial == 6;
 		Set_Poss_obj_Tut_Eff (control, other ? 1 : 2, other ? 2 : 1);
@@ -282,7 +282,7 @@ public class TutController : MonoBehaviour {
 			obj_shadowPanel.SetActive (true);
 			obj_shadowPanel.GetComponent<Canvas> ().sortingOrder = 40;
 			btn_BackMap.GetComponent<Canvas> ().sortingOrder = 41;
-			obj_crr_obj_Tut_Eff = (GameObject)Instantiate (obj_Tut_Eff);
+			obj_crr_obj_Tut_Eff = Instantiate (obj_Tut_Eff);
 			Set_Poss_obj_Tut_Eff (btn_BackMap,2,1);
 		}
 

@@ -5,9 +5,9 @@ using System.Collections.Generic;
 /// </summary>
 public static class WeightedRandomizer
 {
-    public static WeightedRandomizer<R> From<R>(Dictionary<R, int> spawnRate)
+    public static WeightedRandomizer<R> From<R>(Dictionary<R, int> weights)
     {
-        return new WeightedRandomizer<R>(spawnRate);
+        return new WeightedRandomizer<R>(weights);
     }
 }
 

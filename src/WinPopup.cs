@@ -48,10 +48,10 @@ public class WinPopup : MonoBehaviour {
                 ? SingletonScriptableObject<DataManager>.Instance.specialLevels[level]
                 : SingletonScriptableObject<DataManager>.Instance.gameLevels[level];
             // winGifts needs an entry for each difficulty index.
-            GameCurrency price = data.winGifts[difficulty];
-            firstPassButton.mainText.text = price.value.ToFullNumberString();
-            firstPassButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[price.type];
-            PlayerPrefsManager.AddMoney(price, 1);
+            GameCurrency gift = data.winGifts[difficulty];
+            firstPassButton.mainText.text = gift.value.ToFullNumberString();
+            firstPassButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[gift.type];
+            PlayerPrefsManager.AddMoney(gift, 1);
         } else {
             firstPassButton.gameObject.SetActive(false);
         }

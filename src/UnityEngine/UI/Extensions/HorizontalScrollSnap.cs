@@ -190,7 +190,7 @@ namespace UnityEngine.UI.Extensions
             {
                 for (int i = 0; i < Pagination.transform.childCount; i++)
                 {
-                    Pagination.transform.GetChild(i).GetComponent<Toggle>().isOn = currentScreen == i ? true : false;
+                    Pagination.transform.GetChild(i).GetComponent<Toggle>().isOn = currentScreen == i;
                 }
             }
 
