@@ -57,7 +57,7 @@ public class AllItemShopController : MonoBehaviour {
 			PlayerPrefsManager.hasBuyGold = true;
 			ShowFirstGift (GameCurrencyType.Gold, goldPacks [product.definition.id]);
 		}
-		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
+		GameAnalytics.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
 
@@ -73,7 +73,7 @@ public class AllItemShopController : MonoBehaviour {
 			PlayerPrefsManager.hasBuyDiamond = true;
 			ShowFirstGift (GameCurrencyType.Diamond, diamondPacks [product.definition.id]);
 		}
-		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
+		GameAnalytics.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
 	public void BuyEnergyPack(Product product) {
@@ -88,7 +88,7 @@ public class AllItemShopController : MonoBehaviour {
 			PlayerPrefsManager.hasBuyEnergy = true;
 			ShowFirstGift (GameCurrencyType.Energy, energyPacks [product.definition.id]);
 		}
-		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
+		GameAnalytics.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
 	void ShowFirstGift(GameCurrencyType type, int value) {
@@ -105,7 +105,7 @@ public class AllItemShopController : MonoBehaviour {
 		PlayerPrefsManager.UpdatePlayerPlane (2, planeData.currentLevel,
 			PlaneSpec.PlayerPlaneState.Available, planeData.unlockSkill);
 		PlayerPrefsManager.AddMoney (GameCurrencyType.Gold, 50000, 1);
-		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
+		GameAnalytics.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
 	public void BuyMedalPack1(Product product) {
@@ -145,7 +145,7 @@ public class AllItemShopController : MonoBehaviour {
 		GiftPopup giftPopup = Instantiate (DataManager.Instance.giftPopupPrefab);
 		giftPopup.Show (gifts.ToArray(), "", "You've got 5 medals");
 
-		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
+		GameAnalytics.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
 	public void BuyMedalPackCoin(Product product) {
@@ -154,7 +154,7 @@ public class AllItemShopController : MonoBehaviour {
 		PlayerPrefsManager.AddMoney (GameCurrencyType.RedMedal, 1, 1);
 		PlayerPrefsManager.AddMoney (GameCurrencyType.Gold, 20000, 1);
 
-		Singleton<GameAnalytics>.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
+		GameAnalytics.Instance.LogPurchase (product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
 	}
 
 	public void BuyFail(Product product, PurchaseFailureReason fail) {

@@ -37,8 +37,8 @@ public class CampaignSceneController : MainPlaySceneController {
         // The same selected index addresses either the special or the normal level table,
         // depending on the selected level type.
         currentLevel = PlayerPrefsManager.selectedLevelType == LevelType.Special ? 
-            SingletonScriptableObject<DataManager>.Instance.specialLevels[selectedLevelIndex] : 
-            SingletonScriptableObject<DataManager>.Instance.gameLevels[selectedLevelIndex];
+            DataManager.Instance.specialLevels[selectedLevelIndex] : 
+            DataManager.Instance.gameLevels[selectedLevelIndex];
         // The difficulty index selects one mission out of the level's missions array.
         currentMission = currentLevel.missions[PlayerPrefsManager.selectedLevelDifficulty];
         gameController.playerController.playerIndex = PlayerPrefsManager.selectedAirplane;
@@ -120,7 +120,7 @@ public class CampaignSceneController : MainPlaySceneController {
     #region lose win game
     public void LoseGame(bool canRevive) {
         lock (this) {
-            SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[SoundType.LoseSound],false);
+            SoundManager.instance.PlayMusic(DataManager.Instance.defaultSounds[SoundType.LoseSound],false);
             // can revive
             if (canRevive) {
                 // Freezing time here keeps the stage still while the rescue offer is pending.
@@ -157,20 +157,20 @@ public class CampaignSceneController : MainPlaySceneController {
                 if (PlayerPrefsManager.appliedPreItemSupport > 0) {
                     preItems |= PreItemType.Support;
                 }
-                Singleton<GameAnalytics>.Instance.LogLoseStage(levelIndex + 1, diff + 1, PlayerPrefsManager.selectedLevelType,
+                GameAnalytics.Instance.LogLoseStage(levelIndex + 1, diff + 1, PlayerPrefsManager.selectedLevelType,
                     canRevive ? gameController.spawnerCount : 1000, // distinguish quitted game
                     airplaneIndex, currentAirplane.currentLevel, (int)preItems, playerLevelData.diffLoseCounts[diff]
                 );
             }
             // track lose continuous
-            Singleton<GameAnalytics>.Instance.LogLoseContinuous(PlayerPrefsManager.loseContinuous);
+            GameAnalytics.Instance.LogLoseContinuous(PlayerPrefsManager.loseContinuous);
             StartCoroutine(ShowLosePanelAfterSecond(2, canRevive));
         }
     }
 
     public void WinGame() {
         lock (this) {
-            SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[SoundType.WinSound], false);
+            SoundManager.instance.PlayMusic(DataManager.Instance.defaultSounds[SoundType.WinSound], false);
             PlayerPrefsManager.winCount ++;
             PlayerPrefsManager.loseContinuous = 0;
             // unlock level
@@ -190,7 +190,7 @@ public class CampaignSceneController : MainPlaySceneController {
             PlayerLevelData playerLevelData = levelIndex < dataList.Count ? dataList[levelIndex] : new PlayerLevelData();
             int diff = PlayerPrefsManager.selectedLevelDifficulty;
             if (diff >= playerLevelData.star) {
-                Singleton<GameAnalytics>.Instance.LogPassStage(levelIndex + 1, diff + 1, PlayerPrefsManager.selectedLevelType,
+                GameAnalytics.Instance.LogPassStage(levelIndex + 1, diff + 1, PlayerPrefsManager.selectedLevelType,
                     System.DateTime.UtcNow.ToJavaTimeStamp().DeltaHour(PlayerPrefsManager.firstRun), playerLevelData.diffLoseCounts[diff]);
             }
 
@@ -264,7 +264,7 @@ public class CampaignSceneController : MainPlaySceneController {
     void ShowLosePanel() {
         Time.timeScale = 0;
         LosePopup losePopup = losePanel.gameObject.GetComponent<LosePopup>();
-        PlayerPlane plane = SingletonScriptableObject<DataManager>.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
+        PlayerPlane plane = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[PlayerPrefsManager.selectedAirplane];
         // If bonusPoint is an integer, this division truncates, e.g. 50 / 100 gives 0, not 0.5.
         // With a float 50 it gives 0.5, which scales 40 gold to 60.
@@ -289,7 +289,7 @@ public class CampaignSceneController : MainPlaySceneController {
 
     void ShowWinPanel() {
         WinPopup winPopup = winPanel.gameObject.GetComponent<WinPopup>();
-        PlayerPlane plane = SingletonScriptableObject<DataManager>.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
+        PlayerPlane plane = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[PlayerPrefsManager.selectedAirplane];
         float bonusPointPercent = plane.levels[planeSpec.currentLevel].bonusPoint / 100;
         winPopup.UpdateView(gameController.score, gameController.killedCount, gameController.enemyTotal,
@@ -397,14 +397,14 @@ public class CampaignSceneController : MainPlaySceneController {
     public void SelectLevel(int index) {
         // The max level acts as the highest unlocked stage index, so indices above it are locked.
         if (index > PlayerPrefsManager.playerMaxLevel) {
-            InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+            InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
             popup.Show("Stage locked", "Complete previous stages first", null, "GET", null, false);
             return;
         }
         if (PlayerPrefsManager.selectedLevelType == LevelType.Special) {
-            var level = SingletonScriptableObject<DataManager>.Instance.specialLevels[index];
+            var level = DataManager.Instance.specialLevels[index];
             if (level.unlockLevel > PlayerPrefsManager.playerMaxLevel) {
-                InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+                InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
                 // unlockLevel is the number of the stage whose pass opens this one.
                 popup.Show("Stage locked", string.Format("Pass stage {0} to unlock this stage", level.unlockLevel), null, "GET", null, false);
                 return;
@@ -412,13 +412,13 @@ public class CampaignSceneController : MainPlaySceneController {
         }
         int remainStars;
         if (!Extension.isLevelAvailable(index, PlayerPrefsManager.selectedLevelType, out remainStars)) {
-            InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+            InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
             popup.Show("Stage locked", string.Format("Need {0} star{1} more to unlock this stage", remainStars, remainStars > 1 ? "s" : string.Empty), null, "GET", null, false);
             return;
         }
         ZALDATO.ZALDATOScripts.THIS.HideBanner();
         LevelData levelData = PlayerPrefsManager.selectedLevelType ==  LevelType.Special ?
-            SingletonScriptableObject<DataManager>.Instance.specialLevels[index] : SingletonScriptableObject<DataManager>.Instance.gameLevels[index];
+            DataManager.Instance.specialLevels[index] : DataManager.Instance.gameLevels[index];
         List<PlayerLevelData> playerDataList = PlayerPrefsManager.selectedLevelType == LevelType.Special ?
             PlayerPrefsManager.playerSpecialLevelDataList : PlayerPrefsManager.playerLevelDataList;
         PlayerLevelData playerLevelData = index < playerDataList.Count ? playerDataList[index] : new PlayerLevelData();
@@ -441,8 +441,8 @@ public class CampaignSceneController : MainPlaySceneController {
 
     public void Next() {
         // find levelData
-        LevelData[] arr = PlayerPrefsManager.selectedLevelType == LevelType.Special ? SingletonScriptableObject<DataManager>.Instance.specialLevels :
-            SingletonScriptableObject<DataManager>.Instance.gameLevels;
+        LevelData[] arr = PlayerPrefsManager.selectedLevelType == LevelType.Special ? DataManager.Instance.specialLevels :
+            DataManager.Instance.gameLevels;
         // On the last stage of the current table, Next does nothing.
         if (PlayerPrefsManager.selectedLevel >= arr.Length - 1) {
             return;

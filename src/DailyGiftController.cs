@@ -11,8 +11,8 @@ public class DailyGiftController : MonoBehaviour
 
     void Awake()
     {
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerDailyRewardArchieved, OnPlayerDailyRewardArchieved);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerDailyRewardReceived, OnPlayerDailyRewardReceived);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerDailyRewardArchieved, OnPlayerDailyRewardArchieved);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerDailyRewardReceived, OnPlayerDailyRewardReceived);
 
         // Sets the indicator on wake, since events posted before this point are not received.
         if (PlayerPrefsManager.receivedLoginReward < PlayerPrefsManager.loginDay)
@@ -24,8 +24,8 @@ public class DailyGiftController : MonoBehaviour
     void OnDestroy()
     {
         // Removes the listeners so the singleton keeps no references to a destroyed object.
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerDailyRewardArchieved, OnPlayerDailyRewardArchieved);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerDailyRewardReceived, OnPlayerDailyRewardReceived);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerDailyRewardArchieved, OnPlayerDailyRewardArchieved);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerDailyRewardReceived, OnPlayerDailyRewardReceived);
     }
 
     void OnPlayerDailyRewardArchieved(object param)

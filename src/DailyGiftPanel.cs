@@ -19,14 +19,14 @@ public class DailyGiftPanel : MonoBehaviour {
     }
 
     void OnEnable() {
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerDailyRewardArchieved, UpdateView);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerDailyRewardReceived, UpdateView);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerDailyRewardArchieved, UpdateView);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerDailyRewardReceived, UpdateView);
         UpdateView(null);
     }
 
     void OnDisable() {
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerDailyRewardArchieved, UpdateView);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerDailyRewardReceived, UpdateView);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerDailyRewardArchieved, UpdateView);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerDailyRewardReceived, UpdateView);
     }
 
     public void Collect() {

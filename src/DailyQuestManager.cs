@@ -44,12 +44,12 @@ public class DailyQuestManager : Singleton<DailyQuestManager>
 
     private void Start()
     {
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnNewDay, GenerateNewQuests);
+        EventDispatcher.Instance.RegisterListener(EventID.OnNewDay, GenerateNewQuests);
     }
 
     private void OnDestroy()
     {
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnNewDay, GenerateNewQuests);
+        EventDispatcher.Instance.RemoveListener(EventID.OnNewDay, GenerateNewQuests);
     }
 
     public void GenerateNewQuests(object param)

@@ -13,21 +13,21 @@ public class InAppFirstTimeCheck : MonoBehaviour {
 		{
 			case GameCurrencyType.Gold:
 				if (!PlayerPrefsManager.hasBuyGold) {
-					Singleton<EventDispatcher>.Instance.RegisterListener (EventID.OnPurchaseGold, OnPurchase);
+					EventDispatcher.Instance.RegisterListener (EventID.OnPurchaseGold, OnPurchase);
 				} else {
 					gameObject.SetActive (false);
 				}
 				break;
 			case GameCurrencyType.Diamond:
 				if (!PlayerPrefsManager.hasBuyDiamond) {
-					Singleton<EventDispatcher>.Instance.RegisterListener (EventID.OnPurchaseDiamond, OnPurchase);
+					EventDispatcher.Instance.RegisterListener (EventID.OnPurchaseDiamond, OnPurchase);
 				} else {
 					gameObject.SetActive (false);
 				}
 				break;
 			case GameCurrencyType.Energy:
 				if (!PlayerPrefsManager.hasBuyEnergy) {
-					Singleton<EventDispatcher>.Instance.RegisterListener (EventID.OnPurchaseEnergy, OnPurchase);
+					EventDispatcher.Instance.RegisterListener (EventID.OnPurchaseEnergy, OnPurchase);
 				} else {
 					gameObject.SetActive (false);
 				}
@@ -41,9 +41,9 @@ public class InAppFirstTimeCheck : MonoBehaviour {
 	/// Removes all three listeners whatever the type; removal covers whichever one was registered.
 	/// </summary>
 	private void OnDisable() {
-		Singleton<EventDispatcher>.Instance.RemoveListener (EventID.OnPurchaseGold, OnPurchase);
-		Singleton<EventDispatcher>.Instance.RemoveListener (EventID.OnPurchaseDiamond, OnPurchase);
-		Singleton<EventDispatcher>.Instance.RemoveListener (EventID.OnPurchaseEnergy, OnPurchase);
+		EventDispatcher.Instance.RemoveListener (EventID.OnPurchaseGold, OnPurchase);
+		EventDispatcher.Instance.RemoveListener (EventID.OnPurchaseDiamond, OnPurchase);
+		EventDispatcher.Instance.RemoveListener (EventID.OnPurchaseEnergy, OnPurchase);
 	}
 
 	private void OnPurchase(object param) {

@@ -33,7 +33,7 @@ public class InfoPopup : MonoBehaviour {
 		// object, so each instance is shown once.
 		panel.onHide.AddListener(() => {
 
-			Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnNewPopupHide, panel.gameObject);
+			EventDispatcher.Instance.PostEvent(EventID.OnNewPopupHide, panel.gameObject);
 
 			if(onHideAction != null)
 				onHideAction();
@@ -54,7 +54,7 @@ public class InfoPopup : MonoBehaviour {
 			});
 			// The show event is posted only when closing is allowed, while the hide event is
 			// always posted.
-			Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnNewPopupShow, panel.gameObject);
+			EventDispatcher.Instance.PostEvent(EventID.OnNewPopupShow, panel.gameObject);
 		}
 	}
 }

@@ -29,9 +29,9 @@ public class InviteFBPanel : MonoBehaviour
         maxReward = 0;
 
         // Get max rewardable gift
-        for (int i = 0; i < SingletonScriptableObject<DataManager>.Instance.inviteGifts.Length; i++)
+        for (int i = 0; i < DataManager.Instance.inviteGifts.Length; i++)
         {
-            InviteGift gift = SingletonScriptableObject<DataManager>.Instance.inviteGifts[i];
+            InviteGift gift = DataManager.Instance.inviteGifts[i];
 
             // maxReward ends as the count of tiers reached, e.g. 3 invited with tiers at 1, 3 and
             // 5 friends gives maxReward = 2. The last reached tier wins, so tiers are assumed
@@ -50,13 +50,13 @@ public class InviteFBPanel : MonoBehaviour
             rewardItems[i].isSelected = PlayerPrefsManager.receivedInviteReward > i;
 
             // if there is no reward gift
-            if (i >= SingletonScriptableObject<DataManager>.Instance.inviteGifts.Length)
+            if (i >= DataManager.Instance.inviteGifts.Length)
             {
                 break;
             }
 
             // else update view for each reward icon
-            InviteGift gift = SingletonScriptableObject<DataManager>.Instance.inviteGifts[i];
+            InviteGift gift = DataManager.Instance.inviteGifts[i];
             rewardItems[i].mainText.text = gift.reward.value.ToString();
             // Only the highest reached tier is highlighted, not every reached one.
             rewardItems[i].isHighlight = (i + 1) == maxReward;
@@ -64,8 +64,8 @@ public class InviteFBPanel : MonoBehaviour
         }
 
         collectButton.interactable = CanCollect(); //check if player have received all the reward
-        loginButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[SingletonScriptableObject<DataManager>.Instance.loginFBGift.type];
-        loginButton.mainText.text = SingletonScriptableObject<DataManager>.Instance.loginFBGift.value.ToString();
+        loginButton.leftImage.sprite = DataManager.Instance.currencySprites[DataManager.Instance.loginFBGift.type];
+        loginButton.mainText.text = DataManager.Instance.loginFBGift.value.ToString();
 
         // Logged-in players see collect and invite, everyone else sees only login.
         if (FB.IsInitialized && FB.IsLoggedIn)
@@ -91,7 +91,7 @@ public class InviteFBPanel : MonoBehaviour
         // Rewards are collected strictly in tier order, indexed by the received count. This relies
         // on the button being disabled once CanCollect is false.
         rewardItems[PlayerPrefsManager.receivedInviteReward].isSelected = true;
-        InviteGift gift = SingletonScriptableObject<DataManager>.Instance.inviteGifts[PlayerPrefsManager.receivedInviteReward];
+        InviteGift gift = DataManager.Instance.inviteGifts[PlayerPrefsManager.receivedInviteReward];
         PlayerPrefsManager.AddMoney(gift.reward);
         // Incremented after paying out, so the next click moves to the next tier.
         PlayerPrefsManager.receivedInviteReward++;
@@ -122,12 +122,12 @@ public class InviteFBPanel : MonoBehaviour
                 if (!PlayerPrefsManager.receivedLoginFBReward)
                 {
                     PlayerPrefsManager.receivedLoginFBReward = true;
-                    PlayerPrefsManager.AddMoney(SingletonScriptableObject<DataManager>.Instance.loginFBGift);
+                    PlayerPrefsManager.AddMoney(DataManager.Instance.loginFBGift);
                 }
                 else
                 {
                     // Instantiate popup
-                    InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+                    InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
                     popup.Show(string.Empty, "You've received reward before", null, "GET");
                 }
             }

@@ -189,7 +189,7 @@ public class LevelPanel : MonoBehaviour
     public void NextPlane()
     {
         // Clamped to the last plane, and the next button is hidden there anyway.
-        planeIndex = Mathf.Min(planeIndex + 1, SingletonScriptableObject<DataManager>.Instance.playerPlanes.Length - 1);
+        planeIndex = Mathf.Min(planeIndex + 1, DataManager.Instance.playerPlanes.Length - 1);
         ViewPlane();
     }
 
@@ -208,7 +208,7 @@ public class LevelPanel : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        Airplane plane = Instantiate(SingletonScriptableObject<DataManager>.Instance.playerPlanes[planeIndex].planePrefab);
+        Airplane plane = Instantiate(DataManager.Instance.playerPlanes[planeIndex].planePrefab);
         MeshRenderer renderer = plane.GetComponentInChildren<MeshRenderer>();
         if (renderer != null)
         {
@@ -233,15 +233,15 @@ public class LevelPanel : MonoBehaviour
         shopButton.gameObject.SetActive(lockImage.activeSelf);
         playButton.gameObject.SetActive(!lockImage.activeSelf);
 
-        nextPlaneButton.SetActive(planeIndex < SingletonScriptableObject<DataManager>.Instance.playerPlanes.Length - 1);
+        nextPlaneButton.SetActive(planeIndex < DataManager.Instance.playerPlanes.Length - 1);
         prevPlaneButton.SetActive(planeIndex > 0);
 
-        planeNameText.text = SingletonScriptableObject<DataManager>.Instance.playerPlanes[planeIndex].planePrefab.name.ToUpper();
+        planeNameText.text = DataManager.Instance.playerPlanes[planeIndex].planePrefab.name.ToUpper();
         // currentLevel is zero-based and shown one-based, so 0 displays "LV.1". It also indexes
         // owner.levels.
         planeLevelText.text = "LV." + (planeSpec.currentLevel + 1);
 
-        PlayerPlane owner = SingletonScriptableObject<DataManager>.Instance.playerPlanes[planeIndex];
+        PlayerPlane owner = DataManager.Instance.playerPlanes[planeIndex];
         PlaneLevel levelConfig = owner.levels[planeSpec.currentLevel];
         // Stats are floored for display, so 12.7 shows as 12.
         planeHPText.text = Mathf.FloorToInt(levelConfig.healthPoint).ToString();
@@ -304,7 +304,7 @@ public class LevelPanel : MonoBehaviour
     {
         // Gold is checked first and energy only after it passes. Nothing is deducted unless both
         // checks allow it.
-        int energyCost = levelType == LevelType.Special ? SingletonScriptableObject<DataManager>.Instance.energyCostSpecial : SingletonScriptableObject<DataManager>.Instance.energyCostNormal;
+        int energyCost = levelType == LevelType.Special ? DataManager.Instance.energyCostSpecial : DataManager.Instance.energyCostNormal;
         PlayerWallet.RequestBalance(GameCurrencyType.Gold, preItemPrice, sceneController, (bool isAllowed) =>
         {
             if (!isAllowed)
@@ -355,14 +355,14 @@ public class LevelPanel : MonoBehaviour
     private void OnEnable()
     {
         // Listeners live only while the panel is enabled, so a hidden panel ignores plane events.
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerPlaneStateChanged, PlaneUpdated);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerPlaneChanged, PlaneChanged);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerPlaneStateChanged, PlaneUpdated);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerPlaneChanged, PlaneChanged);
     }
 
     private void OnDisable()
     {
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerPlaneStateChanged, PlaneUpdated);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerPlaneChanged, PlaneChanged);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerPlaneStateChanged, PlaneUpdated);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerPlaneChanged, PlaneChanged);
 
         // Clearing this makes the next tutorial start wait a second unless UpdateViewWithLevel
         // runs first.
@@ -414,7 +414,7 @@ public class LevelPanel : MonoBehaviour
         // instead.
         if (walkthroughIndex >= walkthroughButtons.Length)
         {
-            Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnNextStepWalkthrough, null);
+            EventDispatcher.Instance.PostEvent(EventID.OnNextStepWalkthrough, null);
             return;
         }
         Button button = walkthroughButtons[walkthroughIndex];

@@ -43,7 +43,7 @@ public class LosePopup : MonoBehaviour {
 		GameCurrency gold = new GameCurrency(GameCurrencyType.Gold, goldBonus);
 		PlayerPrefsManager.AddMoney(gold, 1);
 
-        Singleton<GameAnalytics>.Instance.LogFinishVideoReward();
+        GameAnalytics.Instance.LogFinishVideoReward();
 
 		normalGoldButton.interactable = false;
 	}
@@ -65,7 +65,7 @@ public class LosePopup : MonoBehaviour {
 			
 			return;
 		}
-		InfoPopup ip = Instantiate<InfoPopup>(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+		InfoPopup ip = Instantiate<InfoPopup>(DataManager.Instance.infoPopupPrefab);
 		ip.Show(string.Empty, error, null, "GET", null, false);
 		// Turns the double button back on so the player can try again.
 		x2GoldButton.interactable = true;

@@ -108,7 +108,7 @@ public class MainPlaySceneController : SceneController, IGameController
             po.InitPool<PooledObject>(20);
         }
 
-        SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[SoundType.MainplayMusic], true);
+        SoundManager.instance.PlayMusic(DataManager.Instance.defaultSounds[SoundType.MainplayMusic], true);
         gameController.sceneController = this;
     }
 
@@ -124,7 +124,7 @@ public class MainPlaySceneController : SceneController, IGameController
         base.OnDestroy();
         // Puts time back to normal so leaving this screen never leaves the game slowed or frozen.
         Time.timeScale = 1f;
-        SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[SoundType.MenuMusic], true);
+        SoundManager.instance.PlayMusic(DataManager.Instance.defaultSounds[SoundType.MenuMusic], true);
     }
 
     private void OnApplicationPause(bool pause)

@@ -433,6 +433,6 @@ public class MapSceneController : MonoBehaviour
         }
 
         // The shared event tells the walkthrough to move to its next step.
-        Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnNextStepWalkthrough);
+        EventDispatcher.Instance.PostEvent(EventID.OnNextStepWalkthrough);
     }
 }

@@ -33,7 +33,7 @@ public class MenuSceneController : SceneController
         var storeManager = IAPButton.IAPButtonStoreManager.Instance;
 
         // Register for event when change airplane
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerPlaneChanged, DisplayPlayerPlane);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerPlaneChanged, DisplayPlayerPlane);
     }
 
     private void Start()
@@ -46,7 +46,7 @@ public class MenuSceneController : SceneController
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerPlaneChanged, DisplayPlayerPlane);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerPlaneChanged, DisplayPlayerPlane);
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ public class MenuSceneController : SceneController
         if (fail == PurchaseFailureReason.DuplicateTransaction)
         {
             // Instantiate popup
-            InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+            InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
             popup.Show(string.Empty, "You have purchased this product or this one is not available.", null, "GET");
         }
     }
@@ -233,7 +233,7 @@ public class MenuSceneController : SceneController
         base.OnPhysicalBackClicked();
 
         // Instantiate popup
-        InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+        InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
         // Quits only when the player confirms.
         popup.Show(string.Empty, "Are you sure you want to quit?", delegate
         {
@@ -280,7 +280,7 @@ public class MenuSceneController : SceneController
         }
 
         // Instantiate new ship
-        Player ship = Instantiate(SingletonScriptableObject<DataManager>.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane].planePrefab);
+        Player ship = Instantiate(DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane].planePrefab);
 
         // Set up planeshot order and animation.
         MeshRenderer mr = ship.GetComponentInChildren<MeshRenderer>();

@@ -65,7 +65,7 @@ public class NetworkSync : Singleton<NetworkSync>
         for (int reached = PlayerPrefsManager.maxOnlineReward; reached < gifts.Length && onlineTime >= gifts[reached].milisec; reached++)
         {
             PlayerPrefsManager.maxOnlineReward = reached + 1;
-            Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnPlayerOnlineRewardArchieved);
+            EventDispatcher.Instance.PostEvent(EventID.OnPlayerOnlineRewardArchieved);
         }
     }
 
@@ -89,7 +89,7 @@ public class NetworkSync : Singleton<NetworkSync>
         {
             PlayerPrefsManager.loginDay = Math.Min(PlayerPrefsManager.loginDay + 1, days);
         }
-        Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnNewDay);
-        Singleton<EventDispatcher>.Instance.PostEvent(EventID.OnPlayerDailyRewardArchieved);
+        EventDispatcher.Instance.PostEvent(EventID.OnNewDay);
+        EventDispatcher.Instance.PostEvent(EventID.OnPlayerDailyRewardArchieved);
     }
 }

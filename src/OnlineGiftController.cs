@@ -9,16 +9,16 @@ public class OnlineGiftController : MonoBehaviour
 
     private void Awake()
     {
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerOnlineRewardArchieved, OnPlayerOnlineRewardArchieved);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerOnlineRewardReceived, OnPlayerOnlineRewardReceived);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerOnlineRewardArchieved, OnPlayerOnlineRewardArchieved);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerOnlineRewardReceived, OnPlayerOnlineRewardReceived);
         // Sets the initial state without waiting for an event.
         OnPlayerOnlineRewardReceived(null);
     }
 
     private void OnDestroy()
     {
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerOnlineRewardArchieved, OnPlayerOnlineRewardArchieved);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerOnlineRewardReceived, OnPlayerOnlineRewardReceived);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerOnlineRewardArchieved, OnPlayerOnlineRewardArchieved);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerOnlineRewardReceived, OnPlayerOnlineRewardReceived);
     }
 
     // When player reach reward time then enable

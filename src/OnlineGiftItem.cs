@@ -28,7 +28,7 @@ public class OnlineGiftItem : MonoBehaviour
         // progress.
         descriptionText.text = string.Format("{0:c}", TimeSpan.FromMilliseconds(gift.milisec));
         rewardButton.mainText.text = gift.reward.value.ToFullNumberString();
-        rewardButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[gift.reward.type];
+        rewardButton.leftImage.sprite = DataManager.Instance.currencySprites[gift.reward.type];
 
         // index < maxOnlineReward is derterminted like this: gift 1 receive when onlineReward = 0, this is incitation for player
         getButton.interactable = index < PlayerPrefsManager.maxOnlineReward;
@@ -70,7 +70,7 @@ public class OnlineGiftItem : MonoBehaviour
         {
             // Remaining time is the gift delay minus the synced online time. Hours wrap per day,
             // and negative values are not clamped.
-            TimeSpan remainTime = TimeSpan.FromMilliseconds(milisec - (Singleton<NetworkSync>.Instance.onlineTime));
+            TimeSpan remainTime = TimeSpan.FromMilliseconds(milisec - (NetworkSync.Instance.onlineTime));
             descriptionText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remainTime.Hours, remainTime.Minutes, remainTime.Seconds);
             yield return new WaitForSeconds(1f);
         }

@@ -11,8 +11,8 @@ public class OnlineGiftPanel : MonoBehaviour
     #region Public methods
     public void OnView()
     {
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerOnlineRewardArchieved, UpdateView);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerOnlineRewardReceived, UpdateView);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerOnlineRewardArchieved, UpdateView);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerOnlineRewardReceived, UpdateView);
         // Listeners added here must be removed by OnUnview, or a second OnView registers
         // UpdateView twice.
         UpdateView(null);
@@ -20,7 +20,7 @@ public class OnlineGiftPanel : MonoBehaviour
 
     public void ReceiveOnlineReward(int index)
     {
-        OnlineGift gift = SingletonScriptableObject<DataManager>.Instance.onlineGifts[index];
+        OnlineGift gift = DataManager.Instance.onlineGifts[index];
         PlayerPrefsManager.AddMoney(gift.reward);
         // Reassigning the array writes the changed flags back through the property.
         int[] received = PlayerPrefsManager.receivedOnlineReward;
@@ -37,8 +37,8 @@ public class OnlineGiftPanel : MonoBehaviour
         }
 
         // Deregister event
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerOnlineRewardArchieved, UpdateView);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerOnlineRewardReceived, UpdateView);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerOnlineRewardArchieved, UpdateView);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerOnlineRewardReceived, UpdateView);
     }
 
     #endregion
@@ -54,7 +54,7 @@ public class OnlineGiftPanel : MonoBehaviour
         }
 
         // Update gift item
-        for (int i = 0; i < SingletonScriptableObject<DataManager>.Instance.onlineGifts.Length; i++)
+        for (int i = 0; i < DataManager.Instance.onlineGifts.Length; i++)
         {
             SetUpItem(i);
         }
@@ -66,7 +66,7 @@ public class OnlineGiftPanel : MonoBehaviour
     private void SetUpItem(int index)
     {
         OnlineGiftItem item = Instantiate(itemPrefab);
-        item.UpdateView(SingletonScriptableObject<DataManager>.Instance.onlineGifts[index], index);
+        item.UpdateView(DataManager.Instance.onlineGifts[index], index);
         item.gameObject.transform.SetParent(itemContainer, false);
         item.getButton.onClick.AddListener(delegate
         {

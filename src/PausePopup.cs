@@ -37,13 +37,13 @@ public class PausePopup : MonoBehaviour
     public void ToggleMusic(bool isSelected)
     {
         PlayerPrefsManager.disableMusic = !isSelected;
-        Singleton<GameAnalytics>.Instance.LogTapButton("Music " + (isSelected ? "OFF" : "ON") + " Button", "Pause Screen");
+        GameAnalytics.Instance.LogTapButton("Music " + (isSelected ? "OFF" : "ON") + " Button", "Pause Screen");
     }
 
     public void ToggleSound(bool isSelected)
     {
         PlayerPrefsManager.disableSound = !isSelected;
-        Singleton<GameAnalytics>.Instance.LogTapButton("Sound " + (isSelected ? "OFF" : "ON") + " Button", "Pause Screen");
+        GameAnalytics.Instance.LogTapButton("Sound " + (isSelected ? "OFF" : "ON") + " Button", "Pause Screen");
     }
 
     public void OnUnview()

@@ -71,7 +71,7 @@ public class PlayerController : MonoBehaviour {
         if (playerIndex == -1) {
             playerIndex = PlayerPrefsManager.selectedAirplane;
         }
-        PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[playerIndex];
+        PlayerPlane planeData = DataManager.Instance.playerPlanes[playerIndex];
         PlaneSpec data = PlayerPrefsManager.playerPlaneDataList[playerIndex];
         Player plane = planeData.planePrefab.GetPooledInstance<Player>();
         plane.onKilled += OnPlayerDied;
@@ -111,8 +111,8 @@ public class PlayerController : MonoBehaviour {
         if (PlayerPrefsManager.appliedPreItemSupport <= 0) {
             return null;
         }
-        int randomIndex = Random.Range(0,  SingletonScriptableObject<DataManager>.Instance.playerPlanes.Length);
-        PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[randomIndex];
+        int randomIndex = Random.Range(0,  DataManager.Instance.playerPlanes.Length);
+        PlayerPlane planeData = DataManager.Instance.playerPlanes[randomIndex];
         PlaneSpec data = PlayerPrefsManager.playerPlaneDataList[randomIndex];
         Player plane = planeData.planePrefab.GetPooledInstance<Player>();
         plane.transform.position = transform.position;

@@ -30,7 +30,7 @@ public static class PlayerPrefsManager
         if (type == GameCurrencyType.Energy)
         {
             DataManager data = DataManager.Instance;
-            double now = Singleton<NetworkSync>.Instance.currentTime;
+            double now = NetworkSync.Instance.currentTime;
             double step = data.energyDeltaSec * 1000.0 * value;
             if (old >= data.maxEnergy && money < data.maxEnergy)
             {
@@ -75,7 +75,7 @@ public static class PlayerPrefsManager
         {
             return;
         }
-        double left = lastEnergyTime + (data.maxEnergy - money) * data.energyDeltaSec * 1000.0 - Singleton<NetworkSync>.Instance.currentTime;
+        double left = lastEnergyTime + (data.maxEnergy - money) * data.energyDeltaSec * 1000.0 - NetworkSync.Instance.currentTime;
         if (left > 0)
         {
             LocalNotificationManager.Instance.CreateNotification(NotiType.FULL_ENERGY, TimeSpan.FromMilliseconds(left));
@@ -293,7 +293,7 @@ public static class PlayerPrefsManager
     #region Helpers
     static void Post(EventID id)
     {
-        Singleton<EventDispatcher>.Instance.PostEvent(id);
+        EventDispatcher.Instance.PostEvent(id);
     }
 
     static bool GetBool(string key, bool defaultValue = false)

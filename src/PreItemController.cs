@@ -17,19 +17,19 @@ public class PreItemController : MonoBehaviour
     private void OnEnable()
     {
         // Setup basic view of item
-        itemImage.sprite = SingletonScriptableObject<DataManager>.Instance.preitemSprites[item.type];
+        itemImage.sprite = DataManager.Instance.preitemSprites[item.type];
 
         // Listen for update number of item
         switch (item.type)
         {
             case PreItemType.Damange:
-                Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerPreItemAmmoChanged, UpdateView);
+                EventDispatcher.Instance.RegisterListener(EventID.OnPlayerPreItemAmmoChanged, UpdateView);
                 break;
             case PreItemType.Health:
-                Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerPreItemHealthChanged, UpdateView);
+                EventDispatcher.Instance.RegisterListener(EventID.OnPlayerPreItemHealthChanged, UpdateView);
                 break;
             case PreItemType.Skill:
-                Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerPreItemSkillChanged, UpdateView);
+                EventDispatcher.Instance.RegisterListener(EventID.OnPlayerPreItemSkillChanged, UpdateView);
                 break;
             default:
                 break;
@@ -47,13 +47,13 @@ public class PreItemController : MonoBehaviour
         switch (item.type)
         {
             case PreItemType.Damange:
-                Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerPreItemAmmoChanged, UpdateView);
+                EventDispatcher.Instance.RemoveListener(EventID.OnPlayerPreItemAmmoChanged, UpdateView);
                 break;
             case PreItemType.Health:
-                Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerPreItemHealthChanged, UpdateView);
+                EventDispatcher.Instance.RemoveListener(EventID.OnPlayerPreItemHealthChanged, UpdateView);
                 break;
             case PreItemType.Skill:
-                Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerPreItemSkillChanged, UpdateView);
+                EventDispatcher.Instance.RemoveListener(EventID.OnPlayerPreItemSkillChanged, UpdateView);
                 break;
             default:
                 break;

@@ -17,12 +17,12 @@ public class PreItemPack : MonoBehaviour
     public void UpdateView(PreItem item)
     {
         preItem = item;
-        image.sprite = SingletonScriptableObject<DataManager>.Instance.preitemSprites[item.type];
+        image.sprite = DataManager.Instance.preitemSprites[item.type];
 
         // For example, a unit price of 50 with quantity 3 shows 150.
         int price = item.price.value * quantity;
         buyButton.mainText.text = price.ToFullNumberString();
-        buyButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[item.price.type];
+        buyButton.leftImage.sprite = DataManager.Instance.currencySprites[item.price.type];
     }
 
     public void BuyItem()

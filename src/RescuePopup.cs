@@ -92,7 +92,7 @@ public class RescuePopup : MonoBehaviour {
             gameObject.SetActive(false);
         }
         purchasing = false;
-        Singleton<GameAnalytics>.Instance.LogFinishVideoReward();
+        GameAnalytics.Instance.LogFinishVideoReward();
         success();
     }
 
@@ -100,7 +100,7 @@ public class RescuePopup : MonoBehaviour {
         if (type != ZALDATOScripts.AD_TYPE.VIDEO) {
             return;
         }
-        InfoPopup infoPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+        InfoPopup infoPopup = Instantiate(DataManager.Instance.infoPopupPrefab);
         infoPopup.Show(string.Empty, error, null, "", () => {
             // purchasing stays true until the error popup is dismissed, so the countdown stays
             // paused until then.

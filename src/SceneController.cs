@@ -66,13 +66,13 @@ public class SceneController : MonoBehaviour {
 	}
 
 	protected virtual void Awake() {
-		Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnNewPopupShow, OnNewPopupShow);
-		Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnNewPopupHide, OnNewPopupHide);
+		EventDispatcher.Instance.RegisterListener(EventID.OnNewPopupShow, OnNewPopupShow);
+		EventDispatcher.Instance.RegisterListener(EventID.OnNewPopupHide, OnNewPopupHide);
 	}
 
 	protected virtual void OnDestroy() {
-		Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnNewPopupShow, OnNewPopupShow);
-		Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnNewPopupHide, OnNewPopupHide);
+		EventDispatcher.Instance.RemoveListener(EventID.OnNewPopupShow, OnNewPopupShow);
+		EventDispatcher.Instance.RemoveListener(EventID.OnNewPopupHide, OnNewPopupHide);
 	}
 
 	protected virtual void Update() {

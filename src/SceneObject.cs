@@ -5,10 +5,10 @@ public class SceneObject : MonoBehaviour {
 	public string sceneName;
 
 	void OnEnable() {
-		Singleton<SceneStack>.Instance.AddScene (this);
+		SceneStack.Instance.AddScene (this);
 	}
 
 	void OnDisable() {
-		Singleton<SceneStack>.Instance.RemoveScene (this);
+		SceneStack.Instance.RemoveScene (this);
 	}
 }

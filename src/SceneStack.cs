@@ -12,14 +12,14 @@ public class SceneStack : Singleton<SceneStack> {
 
 	public void AddScene(SceneObject obj) {
 		scenes.Add (obj);
-		Singleton<GoogleAnalyticManager>.Instance.googleAnalytics.LogScreen (new AppViewHitBuilder ().SetScreenName (obj.sceneName));
+		GoogleAnalyticManager.Instance.googleAnalytics.LogScreen (new AppViewHitBuilder ().SetScreenName (obj.sceneName));
 	}
 
 	public void RemoveScene(SceneObject obj) {
 		scenes.Remove (obj);
 		if (scenes.Count > 0) {
 			SceneObject target = scenes [scenes.Count - 1];
-			Singleton<GoogleAnalyticManager>.Instance.googleAnalytics.LogScreen (new AppViewHitBuilder ().SetScreenName (target.sceneName));
+			GoogleAnalyticManager.Instance.googleAnalytics.LogScreen (new AppViewHitBuilder ().SetScreenName (target.sceneName));
 		}
 	}
 }

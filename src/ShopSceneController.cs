@@ -43,7 +43,7 @@ public class ShopSceneController : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        PlayerPlane[] airplaneData = SingletonScriptableObject<DataManager>.Instance.playerPlanes;
+        PlayerPlane[] airplaneData = DataManager.Instance.playerPlanes;
         for (int i = 0; i < airplaneData.Length; i++)
         {
             SetUpItem(i);
@@ -116,7 +116,7 @@ public class ShopSceneController : MonoBehaviour
     /// </summary>
     private void SetUpItem(int index)
     {
-        PlayerPlane[] airplaneData = SingletonScriptableObject<DataManager>.Instance.playerPlanes;
+        PlayerPlane[] airplaneData = DataManager.Instance.playerPlanes;
         GameItem item = Instantiate(itemPrefab);
         item.itemImage.sprite = airplaneData[index].thumb;
         PlaneSpec playerPlaneData = PlayerPrefsManager.playerPlaneDataList[index];
@@ -184,7 +184,7 @@ public class ShopSceneController : MonoBehaviour
     /// </summary>
     public void UnlockItem()
     {
-        PlayerPlane airplaneData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex];
+        PlayerPlane airplaneData = DataManager.Instance.playerPlanes[currentIndex];
         PlaneLevel planeLevelData = airplaneData.levels[0];
         PlayerWallet.RequestBalance(planeLevelData.price.type, planeLevelData.price.value, sceneController, delegate (bool isAllowed)
         {
@@ -226,11 +226,11 @@ public class ShopSceneController : MonoBehaviour
             Destroy(child.gameObject);
         }
         // Load new thumbnail
-        Player p = Instantiate(SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex].planePrefab);
+        Player p = Instantiate(DataManager.Instance.playerPlanes[currentIndex].planePrefab);
         p.transform.SetParent(thumbnail, false);
         // Display infomation
-        nameText.text = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex].planePrefab.name.ToUpper();
-        PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex];
+        nameText.text = DataManager.Instance.playerPlanes[currentIndex].planePrefab.name.ToUpper();
+        PlayerPlane planeData = DataManager.Instance.playerPlanes[currentIndex];
         PlaneSpec playerData = PlayerPrefsManager.playerPlaneDataList[currentIndex];
         int viewLevel = playerData.currentLevel;
         PlaneLevel planeDataLevel = planeData.levels[viewLevel];
@@ -241,7 +241,7 @@ public class ShopSceneController : MonoBehaviour
         skillImage.sprite = planeData.skillSprite;
         skillDescriptionText.text = planeData.skillDescription;
         skillPriceButton.mainText.text = planeData.skillPrice.value.ToFullNumberString();
-        skillPriceButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[planeData.skillPrice.type];
+        skillPriceButton.leftImage.sprite = DataManager.Instance.currencySprites[planeData.skillPrice.type];
 
 
         // skillActiveLevel is zero-based, while the label counts from one. For example,
@@ -262,7 +262,7 @@ public class ShopSceneController : MonoBehaviour
         // Display button
         PlaneLevel baseLevel = planeData.levels[0];
         buyButton.mainText.text = baseLevel.price.value.ToShortNumberString();
-        buyButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[baseLevel.price.type];
+        buyButton.leftImage.sprite = DataManager.Instance.currencySprites[baseLevel.price.type];
         // Display upgrade button
         if (viewLevel < planeData.levels.Length - 1)
         {
@@ -280,7 +280,7 @@ public class ShopSceneController : MonoBehaviour
                         item.SetActive(true);
                     }
                     upgradeButton.mainText.text = upgradeData.price.value.ToShortNumberString();
-                    upgradeButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[upgradeData.price.type];
+                    upgradeButton.leftImage.sprite = DataManager.Instance.currencySprites[upgradeData.price.type];
                     tryoutButton.gameObject.SetActive(false);
                     break;
                 // Locked planes hide their next-level stats and offer a try-out instead of an
@@ -347,7 +347,7 @@ public class ShopSceneController : MonoBehaviour
     /// </summary>
     public void UpgradePlane()
     {
-        PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex];
+        PlayerPlane planeData = DataManager.Instance.playerPlanes[currentIndex];
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[currentIndex];
         if (planeSpec.currentLevel >= planeData.levels.Length - 1)
         {
@@ -388,7 +388,7 @@ public class ShopSceneController : MonoBehaviour
     /// </summary>
     public void UnlockSkill()
     {
-        PlayerPlane planeData = SingletonScriptableObject<DataManager>.Instance.playerPlanes[currentIndex];
+        PlayerPlane planeData = DataManager.Instance.playerPlanes[currentIndex];
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[currentIndex];
 
         PlayerWallet.RequestBalance(planeData.skillPrice.type, planeData.skillPrice.value, sceneController, delegate (bool isAllowed)

@@ -38,7 +38,7 @@ public class SplashSceneController : SceneController
                 JSONNode updateMsg = JSON.Parse(updateGame.updateMessage);
                 updateGame.updateMessage = updateMsg["en"];
             }
-            InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+            InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
             popup.Show("New version", updateGame.updateMessage, delegate ()
             {
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.spaceshooter");
@@ -77,7 +77,7 @@ public class SplashSceneController : SceneController
         int needDay = retentionDay[PlayerPrefsManager.retentionIndex];
         if (delta > needDay)
         {
-            Singleton<GameAnalytics>.Instance.LogRetention(needDay);
+            GameAnalytics.Instance.LogRetention(needDay);
             PlayerPrefsManager.retentionIndex++;
             CheckRetention();
         }

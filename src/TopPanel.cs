@@ -20,16 +20,16 @@ public class TopPanel : MonoBehaviour
         DisplayMoney();
         // Listeners are registered in Awake and removed in OnDestroy, so they stay active while
         // the panel is disabled.
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerGoldChanged,DisplayMoney);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerDiamondChanged, DisplayMoney);
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnPlayerEnergyChanged, DisplayEnergy);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerGoldChanged,DisplayMoney);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerDiamondChanged, DisplayMoney);
+        EventDispatcher.Instance.RegisterListener(EventID.OnPlayerEnergyChanged, DisplayEnergy);
     }
 
     private void OnDestroy()
     {
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerGoldChanged, DisplayMoney);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerDiamondChanged, DisplayMoney);
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnPlayerEnergyChanged, DisplayEnergy);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerGoldChanged, DisplayMoney);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerDiamondChanged, DisplayMoney);
+        EventDispatcher.Instance.RemoveListener(EventID.OnPlayerEnergyChanged, DisplayEnergy);
     }
 
     /// <summary>
@@ -62,17 +62,17 @@ public class TopPanel : MonoBehaviour
     /// </summary>
     public void DisplayEnergy(object param = null)
     {
-        double now = Singleton<NetworkSync>.Instance.currentTime;
+        double now = NetworkSync.Instance.currentTime;
         double delta = now.DeltaSecond(PlayerPrefsManager.lastEnergyTime);
 
-        energyText.text = PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy).ToString() + "/" + SingletonScriptableObject<DataManager>.Instance.maxEnergy;
-        if(PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) >= SingletonScriptableObject<DataManager>.Instance.maxEnergy)
+        energyText.text = PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy).ToString() + "/" + DataManager.Instance.maxEnergy;
+        if(PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) >= DataManager.Instance.maxEnergy)
         {
             energyInfoText.text = string.Empty;
         }
         else
         {
-            TimeSpan t = TimeSpan.FromSeconds(SingletonScriptableObject<DataManager>.Instance.energyDeltaSec - delta);
+            TimeSpan t = TimeSpan.FromSeconds(DataManager.Instance.energyDeltaSec - delta);
             energyInfoText.text = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
         }
     }
@@ -80,18 +80,18 @@ public class TopPanel : MonoBehaviour
     private IEnumerator EnergyUpdate()
     {
         // Ends once energy reaches the max.
-        while(PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) < SingletonScriptableObject<DataManager>.Instance.maxEnergy)
+        while(PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) < DataManager.Instance.maxEnergy)
         {
             DisplayEnergy();
-            double now = Singleton<NetworkSync>.Instance.currentTime;
+            double now = NetworkSync.Instance.currentTime;
             double delta = now.DeltaSecond(PlayerPrefsManager.lastEnergyTime);
             // Grants one point per full interval that has passed, capped at the room left below
             // the max. For example, a 300 s interval, 700 s elapsed and 3 points of room gives 2
             // points. It loops without waiting after a grant, so the new values are shown at once.
-            if (delta >= SingletonScriptableObject<DataManager>.Instance.energyDeltaSec)
+            if (delta >= DataManager.Instance.energyDeltaSec)
             {
-                int maxCanGeive = SingletonScriptableObject<DataManager>.Instance.maxEnergy - PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy);
-                PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, Mathf.Min(maxCanGeive, Convert.ToInt32(Math.Floor(delta / SingletonScriptableObject<DataManager>.Instance.energyDeltaSec))), 1);
+                int maxCanGeive = DataManager.Instance.maxEnergy - PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy);
+                PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, Mathf.Min(maxCanGeive, Convert.ToInt32(Math.Floor(delta / DataManager.Instance.energyDeltaSec))), 1);
             }
             else
             {

@@ -48,7 +48,7 @@ public class TryOutSceneController : MainPlaySceneController
     public override void PauseGame()
     {
         base.PauseGame();
-        InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+        InfoPopup popup = Instantiate(DataManager.Instance.infoPopupPrefab);
         popup.Show(string.Empty, "Are you sure you want to quit?", delegate ()
         {
             FinishGame(false); 

@@ -14,14 +14,14 @@ public class Walkthrough : MonoBehaviour
     public LevelPanel levelPanel;
     private void Start()
     {
-        Singleton<EventDispatcher>.Instance.RegisterListener(EventID.OnNextStepWalkthrough, ShowTutorial);
+        EventDispatcher.Instance.RegisterListener(EventID.OnNextStepWalkthrough, ShowTutorial);
         // A zero delay still waits one frame, so other Start methods run first.
         StartCoroutine(ShowTutorialAfter(0f));
     }
 
     private void OnDestroy()
     {
-        Singleton<EventDispatcher>.Instance.RemoveListener(EventID.OnNextStepWalkthrough, ShowTutorial);
+        EventDispatcher.Instance.RemoveListener(EventID.OnNextStepWalkthrough, ShowTutorial);
     }
 
     private IEnumerator ShowTutorialAfter(float sec)

@@ -60,7 +60,7 @@ public class WinGiftController : MonoBehaviour {
 		giftPopup.Show (new Giftable[] {
 			gift
 		}, "CONGRATS!", "You got a gift");
-		Singleton<GameAnalytics>.Instance.LogFinishVideoReward();
+		GameAnalytics.Instance.LogFinishVideoReward();
 		DestroyImmediate (gameObject);
 	}
 

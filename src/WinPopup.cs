@@ -45,12 +45,12 @@ public class WinPopup : MonoBehaviour {
         if (difficulty >= playerLevelData.star) {
             firstPassButton.gameObject.SetActive(true);
             LevelData data = PlayerPrefsManager.selectedLevelType == LevelType.Special
-                ? SingletonScriptableObject<DataManager>.Instance.specialLevels[level]
-                : SingletonScriptableObject<DataManager>.Instance.gameLevels[level];
+                ? DataManager.Instance.specialLevels[level]
+                : DataManager.Instance.gameLevels[level];
             // winGifts needs an entry for each difficulty index.
             GameCurrency gift = data.winGifts[difficulty];
             firstPassButton.mainText.text = gift.value.ToFullNumberString();
-            firstPassButton.leftImage.sprite = SingletonScriptableObject<DataManager>.Instance.currencySprites[gift.type];
+            firstPassButton.leftImage.sprite = DataManager.Instance.currencySprites[gift.type];
             PlayerPrefsManager.AddMoney(gift, 1);
         } else {
             firstPassButton.gameObject.SetActive(false);
@@ -65,8 +65,8 @@ public class WinPopup : MonoBehaviour {
         x2GoldText.text = (goldBonus * 2).ToFullNumberString();
 
         LevelData[] levels = PlayerPrefsManager.selectedLevelType == LevelType.Special 
-            ? SingletonScriptableObject<DataManager>.Instance.specialLevels
-            : SingletonScriptableObject<DataManager>.Instance.gameLevels;
+            ? DataManager.Instance.specialLevels
+            : DataManager.Instance.gameLevels;
         // Disabled on the last level.
         nextButton.interactable = PlayerPrefsManager.selectedLevel < levels.Length-1;
     }
@@ -144,7 +144,7 @@ public class WinPopup : MonoBehaviour {
             && PlayerPrefsManager.ratePoint == PlayerPrefsManager.selectedLevel) {
             // The next prompt comes 5 levels later, e.g. level 4 then level 9.
             PlayerPrefsManager.ratePoint += 5;
-            InfoPopup infoPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+            InfoPopup infoPopup = Instantiate(DataManager.Instance.infoPopupPrefab);
             infoPopup.Show("Rate us", "If you love our game, please take a moment to rate it", () => {
                 // -1 matches no level index, so the prompt stops once the store page is opened.
                 PlayerPrefsManager.ratePoint = -1;
@@ -171,7 +171,7 @@ public class WinPopup : MonoBehaviour {
         watchingAd = false;
         GameCurrency bonus = new GameCurrency(GameCurrencyType.Gold, goldBonus);
         PlayerPrefsManager.AddMoney(bonus, 1);
-        Singleton<GameAnalytics>.Instance.LogFinishVideoReward();
+        GameAnalytics.Instance.LogFinishVideoReward();
         normalGoldButton.interactable = false;        
     }
 
@@ -184,7 +184,7 @@ public class WinPopup : MonoBehaviour {
         if (type != ZALDATOScripts.AD_TYPE.VIDEO) {
             return;
         }
-        InfoPopup infoPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+        InfoPopup infoPopup = Instantiate(DataManager.Instance.infoPopupPrefab);
         infoPopup.Show(string.Empty, error, null, "GET");
         watchingAd = false;
         x2GoldButton.interactable = true;

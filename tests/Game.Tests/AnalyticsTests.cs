@@ -30,7 +30,7 @@ public class AnalyticsTests : GameTest
 	[Fact]
 	public void LosingStreakIsLoggedEveryThirdLoss()
 	{
-		var ga = Singleton<GameAnalytics>.Instance;
+		var ga = GameAnalytics.Instance;
 		ga.LogLoseContinuous(2);
 		Assert.Empty(Fir());
 		ga.LogLoseContinuous(3);

@@ -28,7 +28,7 @@ public abstract class ClockTest : GameTest
 		Now += later;
 		Engine.Reset();
 		StartGame();
-		Assert.True(Math.Abs(Singleton<NetworkSync>.Instance.currentTime - Now) < 5000);
+		Assert.True(Math.Abs(NetworkSync.Instance.currentTime - Now) < 5000);
 	}
 
 	protected static int Gold => PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Gold);
@@ -162,13 +162,13 @@ public class DailyTests : ClockTest
 		Launch();
 		Engine.Run(40);
 		Launch(3600000);
-		Assert.InRange(Singleton<NetworkSync>.Instance.onlineTime, 40000, 45000);
+		Assert.InRange(NetworkSync.Instance.onlineTime, 40000, 45000);
 		Engine.Run(20);
 		Assert.Equal(1, PlayerPrefsManager.maxOnlineReward);
 		Assert.True(Shown("OnlineGiftButton/indicatorObject"));
 		Launch(Day);
 		Assert.Equal(0, PlayerPrefsManager.maxOnlineReward);
-		Assert.InRange(Singleton<NetworkSync>.Instance.onlineTime, 0, 5000);
+		Assert.InRange(NetworkSync.Instance.onlineTime, 0, 5000);
 		Assert.False(Shown("OnlineGiftButton/indicatorObject"));
 	}
 }

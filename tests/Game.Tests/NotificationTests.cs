@@ -4,7 +4,7 @@ using Xunit;
 
 public class NotificationTests : GameTest
 {
-	static double Now => Singleton<NetworkSync>.Instance.currentTime;
+	static double Now => NetworkSync.Instance.currentTime;
 
 	[Fact]
 	public void StartClearsOldRemindersAndPlayingSchedulesFullEnergy()
