@@ -266,8 +266,7 @@ public class CampaignSceneController : MainPlaySceneController {
         LosePopup losePopup = losePanel.gameObject.GetComponent<LosePopup>();
         PlayerPlane plane = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[PlayerPrefsManager.selectedAirplane];
-        // If bonusPoint is an integer, this division truncates, e.g. 50 / 100 gives 0, not 0.5.
-        // With a float 50 it gives 0.5, which scales 40 gold to 60.
+        // bonusPoint is a percent: 50 gives 0.5, which scales 40 gold to 60.
         float bonusPointPercent = plane.levels[planeSpec.currentLevel].bonusPoint / 100;
         losePopup.UpdateView(gameController.score, gameController.killedCount, gameController.enemyTotal,
             gameController.playerController.RemainPercentPlayerHP(), Mathf.FloorToInt(gameController.playerController.goldCollected * (1 + bonusPointPercent)));

@@ -21,8 +21,7 @@ public class MirrorEnemySpawner : EnemySpawner
 		Vector3[] newPositionOffsets = new Vector3[ActualEnemyTotal()];
 		for (int i = 0; i < newPositionOffsets.Length; ++i)
 		{
-			Vector3 positionOffset = (i / 2) < positionOffsets.Length ? positionOffsets[i / 2] : Vector3.zero;
-			newPositionOffsets[i] = positionOffset;
+			newPositionOffsets[i] = (i / 2) < positionOffsets.Length ? positionOffsets[i / 2] : Vector3.zero;
 		}
 
 		positionOffsets = newPositionOffsets;

@@ -115,7 +115,6 @@ public class Player : Airplane {
         SoundManager.instance.PlaySingle (DataManager.Instance.defaultSounds[SoundType.ItemCollected]);
         var alreadyUpgraded = upgradeTime != 0;
         
-        // Always true, since planeLevel is clamped elsewhere, not against mainGunEachLevels.
         if (!alreadyUpgraded && planeLevel <= mainGunEachLevels.Length - 1) {
             // acteive new bullet and deactive old one
             DeactiveAllGuns();

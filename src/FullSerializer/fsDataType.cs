@@ -5,9 +5,6 @@ namespace FullSerializer
     /// </summary>
     public enum fsDataType
     {
-        /// <summary>
-        /// The kind of value one fsData node holds.
-        /// </summary>
         Array, Object, Double, Int64, Boolean, String, Null
     }
 }

@@ -1,10 +1,10 @@
 namespace Area730.Notifications.IOS
 {
+    /// <summary>
+    /// Units for repeating iOS notification intervals.
+    /// </summary>
     public enum IntervalUnits
     {
-        /// <summary>
-        /// Units for repeating iOS notification intervals.
-        /// </summary>
         MINUTE, HOUR, DAY, MONTH, YEAR
     };
 }
