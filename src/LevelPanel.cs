@@ -227,8 +227,8 @@ public class LevelPanel : MonoBehaviour
         }
 
         PlaneSpec planeSpec = PlayerPrefsManager.playerPlaneDataList[planeIndex];
-        // activeSelf, unlike activeInHierarchy, does not depend on the parents, so the shop and
-        // play buttons follow the lock state even while this panel is hidden.
+        // activeSelf does not depend on the parents, so the shop and play buttons follow the lock
+        // state even while this panel is hidden.
         lockImage.SetActive(planeSpec.state != PlaneSpec.PlayerPlaneState.Available);
         shopButton.gameObject.SetActive(lockImage.activeSelf);
         playButton.gameObject.SetActive(!lockImage.activeSelf);

@@ -194,11 +194,11 @@ public class TutController : MonoBehaviour {
 	IEnumerator Delay_Finish_PanelMission(){
 		yield return new WaitForSeconds (1);
 		obj_PanelMission.GetComponent<Canvas> ().sortingOrder = 16;
-		if (check_Step_tutorial == 7)
-			obj_Item_Support.GetComponent<Canvas> ().sortingOrder = 41;
 		obj_crr_obj_Tut_Eff.SetActive (true);
-		if (check_Step_tutorial == 7)
+		if (check_Step_tutorial == 7) {
+			obj_Item_Support.GetComponent<Canvas> ().sortingOrder = 41;
 			Set_Poss_obj_Tut_Eff (obj_Item_Support, 2, 1);
+		}
 	}
 
 	public void Btn_Item_Support(){
